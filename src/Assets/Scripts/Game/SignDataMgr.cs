@@ -1,0 +1,5 @@
+public class SignData
+{
+    public int[] resType;
+    public int[] resNum;
+}
