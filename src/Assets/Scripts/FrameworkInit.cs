@@ -251,6 +251,7 @@ public class FrameworkInit : MonoBehaviour
 }
 public class CloseFunc
 {
+    public delegate void _FuncWithNoArgs();
     public GameObject obj;
     public _FuncWithNoArgs closeW;
     public CloseFunc(GameObject obj, _FuncWithNoArgs func)

@@ -60,7 +60,7 @@ public class MarketControl : MonoBehaviour
     /// <summary>
     /// 购买道具面板
     /// </summary>
-    public void showBuyProp(int id, SelectPropControl _spc)
+    public void showBuyProp(int id, SelectPropControl _spc = null)
     {
         spc = _spc;
 
