@@ -62,10 +62,14 @@ public static class Scenes
                 Root("MenuControl", typeof(MenuControl));
                 break;
             case "Level":
-                Root("LevelControl", typeof(LevelControl));
+                LevelControl lc = Root("LevelControl", typeof(LevelControl)).GetComponent<LevelControl>();
+                lc.leftPoint = Point(lc.transform, "leftPoint", -640, 400); // 漂浮按钮从屏幕左边飞到右边
+                lc.rightPoint = Point(lc.transform, "rightPoint", 640, 400);
                 break;
             case "LevelSelect":
                 GameObject ls = Root("LevelSelectControl", typeof(LevelSelectControl));
+                Set(ls.GetComponent<LevelSelectControl>(), "point_left", Point(ls.transform, "point_left", -1080, 0)); // 关卡页左右的停放点
+                Set(ls.GetComponent<LevelSelectControl>(), "point_right", Point(ls.transform, "point_right", 1080, 0));
                 Set(ls.GetComponent<LevelSelectControl>(), "levelItem", Template(ls.transform, "levelItem", typeof(Button), typeof(LevelSelectItemControl)));
                 Child(ls.transform, "drag", typeof(LevelSelectDragControl));
                 break;
@@ -98,16 +102,32 @@ public static class Scenes
                 Child(hud.i_key.transform, "t_keyNum", typeof(Text));
                 if (name == "Level 0")
                 {
-                    Root("GuideControl", typeof(GuideControl));
+                    // the tutorial: finger on the chain's head (guide_1), the shooter (guide_3) and the prop buttons
+                    GuideControl g = Root("GuideControl", typeof(GuideControl)).GetComponent<GuideControl>();
+                    g.mainCamera = roots[0].GetComponent<Camera>();
+                    g.guide_1 = Root("guide_1").transform;
+                    g.guide_1.position = curve[1];
+                    g.guide_3 = pb.transform;
+                    hud.view_skills = Child(hud.transform, "view_skills");
+                    g.guide_prop = hud.view_skills.transform;
+                    for (int i = 1; i <= 3; i++)
+                    {
+                        GameObject p = Child(g.guide_prop, "prop" + i + "_position");
+                        p.transform.localPosition = new Vector3(2 * i - 4, -7, 0);
+                        Set(g, "prop" + i + "_position", p.transform);
+                    }
                 }
                 break;
             case "Endless":
                 EndlessControl ec = Root("EndlessControl", typeof(EndlessControl)).GetComponent<EndlessControl>();
                 ec.obj_endlessItem = Template(ec.transform, "endlessItem", typeof(Button), typeof(EndlessItemControl));
                 sizes["miniMapList"] = GameData.instance.levelEndlessData.Count;
+                ec.view_unlock = Child(ec.transform, "view_unlock"); // 开始按钮只在已解锁的地图上
+                Child(ec.view_unlock.transform, "b_play", typeof(Button)).GetComponent<Button>().onClick.AddListener(ec.click_play);
                 break;
             case "YangCheng":
-                Root("YangChengControl", typeof(YangChengControl));
+                YangChengControl yc = Root("YangChengControl", typeof(YangChengControl)).GetComponent<YangChengControl>();
+                yc.i_max = Enumerable.Range(0, 3).Select(i => Template(yc.transform, "i_max " + i)).ToArray(); // 满级标志: 未满级时隐藏
                 break;
             case "Setting":
                 Root("SettingControl", typeof(SettingControl));
@@ -153,6 +173,13 @@ public static class Scenes
         m.p_purchase = Child(m.p_shop.transform, "p_purchase");
         m.p_prop = Child(m.p_shop.transform, "p_prop");
         m.p_skin = Child(m.p_shop.transform, "p_skin");
+        ToggleGroup tabs = m.p_shop.AddComponent<ToggleGroup>(); // 商城页签: 一组, 总有一个开着
+        foreach (string n in new[] { "toggle_purchase", "toggle_prop", "toggle_skin" })
+        {
+            Toggle t = Child(m.p_shop.transform, n, typeof(Toggle)).GetComponent<Toggle>();
+            t.group = tabs;
+            Set(m, n, t);
+        }
         string dir = Path.Combine(Resources.root, "IAP");
         List<IAPSettings> all = Directory.GetFiles(dir, "*.json").Select(f => Path.GetFileNameWithoutExtension(f)).OrderBy(k => k)
             .Select(k => (IAPSettings)Resources.Load("IAP/" + k, typeof(IAPSettings))).ToList();
@@ -193,6 +220,13 @@ public static class Scenes
             go.AddComponent(t);
         }
         return go;
+    }
+
+    static Transform Point(Transform parent, string name, float x, float y)
+    {
+        Transform t = Child(parent, name).transform;
+        t.localPosition = new Vector3(x, y, 0);
+        return t;
     }
 
     /// An item template: inactive, cloned by the game.

@@ -891,6 +891,7 @@ public class GameBean
             updateHUD();
             updateText();
             saveGameData();
+            saveSkinState(); saveEndlessData(); saveSkillData(); // 云存档恢复的皮肤、无尽星星、技能也要存盘
         }
 
 

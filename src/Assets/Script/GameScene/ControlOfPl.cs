@@ -117,9 +117,16 @@ public class ControlOfPl : MonoBehaviour
     //胜负:关卡球全部进场并消完 -> 胜利;放弃后球全部滚进洞口 -> 失败(无尽模式结算)
     void checkEnd()
     {
+        GameHUDControl h = GameHUDControl.instance;
+        //调试按钮直接胜利:本局结束,球链不再前进
+        if (!isEnd && Player_off == 0 && h && (h.p_win.activeSelf || h.p_winEndless.activeSelf))
+        {
+            isEnd = true;
+            Player_off = 1;
+            CanThrow.z = 1;
+        }
         if (isEnd || Player_off == -1 || !all(l => l.balls.Count == 0))
             return;
-        GameHUDControl h = GameHUDControl.instance;
         if (Player_off == 1)
         {
             isEnd = true;
@@ -161,11 +168,11 @@ public class ControlOfPl : MonoBehaviour
             return false;
         if (isBomb)
         {
-            //炸弹:落点 bombRadius 内的球全部消除
+            //炸弹:落点 bombRadius 内的(可见)球全部消除
             isBomb = false;
             Vector3 at = line.WorldAt(line.balls[hit].d);
             foreach (ControlOfLine l in SetOfLines)
-                l.Clear(b => ((Vector2)(l.WorldAt(b.d) - at)).magnitude <= bombRadius);
+                l.Clear(b => b.d >= 0 && ((Vector2)(l.WorldAt(b.d) - at)).magnitude <= bombRadius);
         }
         else
         {
