@@ -78,8 +78,6 @@ namespace DG.Tweening
         public void Pause() { isPlaying = false; }
         public void Play() { isPlaying = true; }
         public void Complete() { Kill(true); }
-        public bool IsActive() { return isActive; }
-        public bool IsPlaying() { return isActive && isPlaying; }
     }
 
     public class Tweener : Tween { }
@@ -135,11 +133,6 @@ namespace DG.Tweening
         }
         public static int Pause(object target) { return ForTarget(target, t => t.Pause()); }
         public static int Play(object target) { return ForTarget(target, t => t.Play()); }
-        public static List<Tween> TweensByTarget(object target, bool playingOnly = false)
-        {
-            return tweens.FindAll(t => t.isActive && Equals(t.target, target) && (!playingOnly || t.isPlaying));
-        }
-        public static bool IsTweening(object target, bool alsoCheckIfIsPlaying = false) { return TweensByTarget(target, alsoCheckIfIsPlaying).Count > 0; }
 
         static int ForTarget(object target, Action<Tween> act)
         {

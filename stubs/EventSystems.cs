@@ -41,8 +41,6 @@ namespace UnityEngine.EventSystems
         [NonSerialized] PointerEventData lastPointer;
         [NonSerialized] float lastPressTime = -1;
 
-        public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
-
         void OnEnable() { current = this; }
         void OnDisable() { if (current == this) current = null; }
         void Update()

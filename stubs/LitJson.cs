@@ -56,7 +56,6 @@ namespace LitJson
         public static implicit operator JsonData(double data) { return new JsonData(data); }
         public static implicit operator JsonData(string data) { return new JsonData(data); }
 
-        public JsonType GetJsonType() { return type; }
         public bool IsObject { get { return type == JsonType.Object; } }
         public bool IsArray { get { return type == JsonType.Array; } }
 

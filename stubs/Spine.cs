@@ -143,7 +143,6 @@ namespace Spine
             return e;
         }
 
-        public void ClearTracks() { tracks.Clear(); }
 
         public void Update(float delta)
         {
@@ -219,8 +218,6 @@ namespace Spine.Unity
     public class SkeletonGraphic : UnityEngine.UI.MaskableGraphic
     {
         public const string skeletonPath = "Spine/skeleton";
-        public string startingAnimation = "";
-        public bool startingLoop;
         public float timeScale = 1;
         [NonSerialized] Spine.AnimationState state;
 
@@ -234,7 +231,6 @@ namespace Spine.Unity
         }
 
         public Spine.AnimationState AnimationState { get { Initialize(); return state; } }
-        public bool IsValid { get { return state != null; } }
 
         public void Initialize(bool overwrite = false)
         {
@@ -247,7 +243,6 @@ namespace Spine.Unity
             }
             state = new Spine.AnimationState(skeletonData);
             if (!live.Contains(this)) live.Add(this);
-            if (!string.IsNullOrEmpty(startingAnimation)) state.SetAnimation(0, startingAnimation, startingLoop);
         }
 
         void Awake() { Initialize(); }

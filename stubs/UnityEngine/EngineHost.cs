@@ -160,7 +160,6 @@ namespace UnityEngine
             s.isLoaded = false;
             scenes.Remove(s);
             if (activeScene == s) activeScene = scenes.LastOrDefault(x => x != dontDestroyScene);
-            SceneManager.RaiseUnloaded(new Scene(s.handle));
         }
 
         public static void ApplicationPause(bool paused)
@@ -207,13 +206,10 @@ namespace UnityEngine
         public float progress { get; internal set; }
         public bool isDone { get; internal set; }
         public bool allowSceneActivation = true;
-        public int priority;
-        public event Action<AsyncOperation> completed;
         internal void Complete()
         {
             progress = 1;
             isDone = true;
-            completed?.Invoke(this);
         }
     }
 
@@ -242,32 +238,13 @@ namespace UnityEngine.SceneManagement
         internal Scene(int handle) { this.handle = handle; }
         public string name { get { return SceneData.Get(handle)?.name; } }
         public bool isLoaded { get { return SceneData.Get(handle)?.isLoaded ?? false; } }
-        public bool IsValid() { return SceneData.Get(handle) != null; }
-        public GameObject[] GetRootGameObjects()
-        {
-            int h = handle;
-            return EngineHost.objects.Where(g => g.transform.parent == null && g.sceneHandle == h).ToArray();
-        }
         public override string ToString() { return name; }
     }
 
     public static class SceneManager
     {
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityAction<Scene> sceneUnloaded;
-        public static int sceneCount { get { return EngineHost.scenes.Count(s => s.isLoaded); } }
-        public static Scene GetSceneAt(int index) { return new Scene(EngineHost.scenes.Where(s => s.isLoaded).ElementAt(index).handle); }
         public static Scene GetActiveScene() { return new Scene(EngineHost.activeScene?.handle ?? 0); }
-        public static bool SetActiveScene(Scene scene)
-        {
-            var s = EngineHost.scenes.FirstOrDefault(x => x.name == scene.name);
-            if (s != null) EngineHost.activeScene = s;
-            return s != null;
-        }
-        public static Scene GetSceneByName(string name)
-        {
-            return new Scene(EngineHost.scenes.FirstOrDefault(s => s.name == name)?.handle ?? 0);
-        }
 
         // LoadScene 在下一帧开始时生效, 和 Unity 一样
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
@@ -288,7 +265,6 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        internal static void RaiseUnloaded(Scene s) { sceneUnloaded?.Invoke(s); }
 
         // 每帧处理队首的操作: 进度升到 0.9, 允许激活后完成
         internal static void Process()

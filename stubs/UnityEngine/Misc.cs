@@ -17,24 +17,17 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; internal set; } = EngineHost.frameTime;
         public static float time { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
-        public static float unscaledTime { get { return realtimeSinceStartup; } }
-        public static float fixedDeltaTime = EngineHost.frameTime;
         public static int frameCount { get; internal set; }
         public static float timeScale = 1;
     }
 
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-    public enum SystemLanguage { Chinese, ChineseSimplified, ChineseTraditional, English, French, German, Portuguese, Spanish, Turkish, Italian, Russian, Unknown }
 
     public static class Application
     {
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static int targetFrameRate = -1;
         public static bool isPlaying { get { return true; } }
-        public static bool quitRequested { get; private set; }
-        public static string persistentDataPath { get { return Path.GetDirectoryName(Path.GetFullPath(PlayerPrefs.path)); } }
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.Chinese; } }
-        public static void Quit() { quitRequested = true; }
     }
 
     public static class Screen
@@ -53,7 +46,6 @@ namespace UnityEngine
         public static void Log(object message) { Write("", message); }
         public static void LogWarning(object message) { Write("[warning] ", message); }
         public static void LogError(object message) { Write("[error] ", message); }
-        public static void LogException(Exception e) { EngineHost.ReportError(e); }
         static void Write(string level, object message)
         {
             if (unityLogger.logEnabled) EngineHost.log?.WriteLine(level + message);
@@ -98,9 +90,6 @@ namespace UnityEngine
         {
             return Values.TryGetValue(key, out var n) && n is JsonObject o && o[kind] != null ? read(o[kind]) : def;
         }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
     }
 
     public class TextAsset : Object
@@ -152,7 +141,6 @@ namespace UnityEngine
         static bool tapped;
         public static bool multiTouchEnabled = true;
         public static Vector3 mousePosition { get; private set; }
-        public static int touchCount { get { return tapped ? 1 : 0; } }
 
         internal static void BeginFrame()
         {
@@ -163,36 +151,24 @@ namespace UnityEngine
             pendingTap = null;
         }
         public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
-        public static bool GetKey(KeyCode key) { return keys.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return keys.Contains(key); }
         public static bool GetMouseButtonDown(int button) { return tapped && button == 0; }
-        public static bool GetMouseButton(int button) { return tapped && button == 0; }
-        public static bool GetMouseButtonUp(int button) { return tapped && button == 0; }
     }
 
     // 空白的美术资源占位
     public class Sprite : Object { }
     public class Texture : Object { }
-    public class Texture2D : Texture { }
     public class AudioClip : Object { public float length = 1; }
-    public class Shader : Object { }
     public class Material : Object
     {
         public Vector2 mainTextureScale = Vector2.one;
-        public Vector2 mainTextureOffset;
         public Color color = Color.white;
-        public Texture mainTexture;
-        public Shader shader;
         public Material() { }
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { mainTextureScale = source.mainTextureScale; mainTextureOffset = source.mainTextureOffset; color = source.color; mainTexture = source.mainTexture; shader = source.shader; }
     }
     public class Mesh : Object
     {
         public Vector3[] vertices = new Vector3[0];
         public int[] triangles = new int[0];
         public Vector2[] uv = new Vector2[0];
-        public int vertexCount { get { return vertices.Length; } }
     }
     public class MeshFilter : Component
     {
@@ -212,13 +188,9 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
     }
     public class Camera : Behaviour
     {
-        public float orthographicSize = 10;
-        public bool orthographic = true;
-        public float depth;
         public static Camera main
         {
             get
@@ -231,18 +203,11 @@ namespace UnityEngine
         public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
         public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
     }
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-    public class Canvas : Behaviour
-    {
-        public RenderMode renderMode;
-        public Camera worldCamera;
-        public int sortingOrder;
-    }
+    public class Canvas : Behaviour { }
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop, mute, playOnAwake;
-        public float volume = 1;
+        public bool loop, mute;
         public bool isPlaying { get; private set; }
         public string lastPlayed { get; private set; }
         public void Play() { isPlaying = clip != null; lastPlayed = clip?.name; }
@@ -250,7 +215,6 @@ namespace UnityEngine
         public void Pause() { isPlaying = false; }
         public void UnPause() { isPlaying = clip != null; }
         public void PlayOneShot(AudioClip c) { if (c != null) lastPlayed = c.name; }
-        public void PlayOneShot(AudioClip c, float volumeScale) { PlayOneShot(c); }
     }
     public class Animation : Behaviour
     {
@@ -259,12 +223,6 @@ namespace UnityEngine
         public bool Play() { return Play("default"); }
         public bool Play(string animation) { lastPlayed = animation; return true; }
         public void Stop() { lastPlayed = null; }
-    }
-    public class Animator : Behaviour
-    {
-        public string lastTrigger { get; private set; }
-        public void SetTrigger(string name) { lastTrigger = name; }
-        public void Play(string state) { lastTrigger = state; }
     }
     public class ParticleSystem : Component
     {
@@ -287,15 +245,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
     [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int min, int max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class MultilineAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
-    [AttributeUsage(AttributeTargets.Class)] public class CreateAssetMenuAttribute : Attribute { public string fileName, menuName; public int order; }
-    [AttributeUsage(AttributeTargets.Method)] public class ContextMenu : Attribute { public ContextMenu(string name) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class RequireComponent : Attribute
     {
