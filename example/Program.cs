@@ -1,4 +1,4 @@
-// The console host's entry point: boots the game, then runs one command per line of standard input (see README-host.md).
+// The console host's entry point: boots the game, then runs one command per line of standard input (see README.md).
 using System;
 
 public static class Program
