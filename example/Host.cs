@@ -17,6 +17,8 @@ public static class Host
 {
     static readonly string[] gameScenes = { "Lobby", "Level", "Game", "Level 0" };
     static string rawLine = "";
+    // Billing answers unpaid here: a purchase is delivered only by a test's own call, never by a typed command.
+    static readonly string[] purchaseCallbacks = { "onPurchaseItemComplete", "successCallBack" };
 
     static readonly Dictionary<string, Func<string[], string>> commands = new Dictionary<string, Func<string[], string>>
     {
@@ -154,6 +156,10 @@ public static class Host
         if (!commands.TryGetValue(a[0], out Func<string[], string> cmd))
         {
             return "unknown command " + a[0] + "; commands: " + string.Join(" ", commands.Keys);
+        }
+        if ((a[0] == "sdk" || a[0] == "call") && a.Length > 2 && purchaseCallbacks.Contains(a[2]))
+        {
+            return "refused: billing is unpaid here, so no purchase completes from the console";
         }
         try
         {

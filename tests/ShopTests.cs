@@ -19,6 +19,9 @@ public class ShopTests : TestBase
 
     static string Tip(string key) { return LanguageMananger.getText(key); }
 
+    // 计费 SDK 的支付回调: 只有测试自己发送
+    static void Paid(string info) { Host.Find("TRPlatform").SendMessage("onPurchaseItemComplete", info); }
+
     void Endless(params string[] then) { Run("call LevelControl click_openEndless", "wait 0.5"); Run(then); }
 
     static void PlayLevel1() { Run("call LevelControl openLevelInfor 1", "wait 0.5", "button levelItem(Clone)#0", "wait 0.5", "call LevelInforControl click_playGame", "wait 1.5"); }
@@ -169,10 +172,11 @@ public class ShopTests : TestBase
         Assert.Equal(2, PhoneSdk.purchases.Count);
         Assert.Contains("\"iap_golds_0\"", PhoneSdk.purchases[0]);
         Assert.Equal(gold, GameBean.playerGolds);
-        Run("sdk TRPlatform onPurchaseItemComplete 0,iap_golds_0", "sdk TRPlatform onPurchaseItemComplete 0,iap_libao_1");
+        Paid("0,iap_golds_0");
+        Paid("0,iap_libao_1");
         Assert.Equal(gold + 500 + 300, GameBean.playerGolds);
         Assert.Equal(new[] { 1, 1, 1, 1, 1, 1 }, GameBean.playerProp);
-        Run("sdk TRPlatform onPurchaseItemComplete 0,iap_ads");
+        Paid("0,iap_ads");
         Assert.Equal(1, GameBean.isAdState);
         Assert.False(MarketControl.instance.i_item_ads_1.activeSelf);
         Run("sdk TRPlatform onFinishOffer 100");
@@ -188,7 +192,11 @@ public class ShopTests : TestBase
         Run("call LevelControl click_showShop");
         string[] packs = { "iap_ads", "iap_golds_0", "iap_golds_1", "iap_golds_2", "iap_golds_3", "iap_libao_1", "iap_libao_2" };
         Run(packs.Select(p => "call " + p + " buy").ToArray());
-        Run("sdk TRPlatform onPurchaseItemComplete 1,iap_golds_3", "wait 5");
+        // 控制台不能送出支付成功回调
+        Assert.All(new[] { Host.Run("sdk TRPlatform onPurchaseItemComplete 0,iap_golds_0"), Host.Run("call TRPlatform onPurchaseItemComplete 0,iap_golds_1"),
+            Host.Run("call SdkControl successCallBack 0 iap_golds_0") }, r => Assert.StartsWith("refused", r));
+        Paid("1,iap_golds_3");
+        Run("wait 5");
         Assert.Equal(packs.Length, PhoneSdk.purchases.Count);
         Assert.Equal((gold, 0, 0, 0), (GameBean.playerGolds, GameBean.playerProp.Sum(), GameBean.isAdState, GameBean.isVip));
     }
