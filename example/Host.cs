@@ -245,24 +245,26 @@ public static class Host
         throw new ArgumentException(go.name + " has no public " + a[2] + " taking " + args.Length + " argument(s)");
     }
 
+    /// A tap on the control as Unity gives it: nothing happens when it is not interactable or its canvas's raycaster is off.
     static string Button(GameObject go)
     {
         Toggle t = go.GetComponent<Toggle>();
+        Button b = go.GetComponent<Button>();
+        PointerEventData e = new PointerEventData(EventSystem.current);
         if (t)
         {
-            t.isOn = !t.isOn;
-            return "toggled " + go.name + " " + (t.isOn ? "on" : "off");
+            t.OnPointerClick(e);
+            return "tapped " + go.name + ": " + (t.isOn ? "on" : "off");
         }
-        Button b = go.GetComponent<Button>();
         if (!b)
         {
             throw new ArgumentException(go.name + " has no Button or Toggle");
         }
-        b.onClick.Invoke();
-        return "clicked " + go.name;
+        b.OnPointerClick(e);
+        return "tapped " + go.name;
     }
 
-    /// The loaded scenes' active objects as a tree, with texts, fills, toggles, playing clips and the game components' own ToString().
+    /// The loaded scenes' active objects as a tree, with texts, fills, toggles, playing clips, the chains and the shooter.
     public static string Screen()
     {
         StringBuilder sb = new StringBuilder();
@@ -275,6 +277,18 @@ public static class Host
             }
         }
         return sb.ToString().TrimEnd();
+    }
+
+    /// e.g. "line 0: 0 1 - 1 0 2 | head to hole 12.3" (tail to head, "-" a gap)
+    static string Line(ControlOfLine l)
+    {
+        StringBuilder s = new StringBuilder("line " + Array.IndexOf(l.GetOnce.SetOfLines, l) + ":");
+        foreach (ControlOfLine.Ball b in l.balls)
+        {
+            s.Append(b.gapBehind ? " - " : " ").Append(b.color);
+        }
+        float head = l.balls.Count > 0 ? Mathf.Max(l.length - l.balls[l.balls.Count - 1].d, 0) : l.length;
+        return s.Append(" | head to hole ").Append(head.ToString("0.0", CultureInfo.InvariantCulture)).ToString();
     }
 
     static void Print(GameObject g, int depth, StringBuilder sb)
@@ -300,8 +314,11 @@ public static class Host
                 case AudioSource s when s.isPlaying && s.clip:
                     parts.Add("playing " + s.clip.name);
                     break;
-                case MonoBehaviour m when m.GetType().GetMethod("ToString", Type.EmptyTypes).DeclaringType.Assembly == typeof(FrameworkInit).Assembly:
-                    parts.Add(m.ToString());
+                case ControlOfPl p:
+                    parts.Add("shooter: current " + (p.isBomb ? "bomb" : p.current.ToString(CultureInfo.InvariantCulture)) + " next " + p.next + " | score " + p.Score);
+                    break;
+                case ControlOfLine l:
+                    parts.Add(Line(l));
                     break;
             }
         }

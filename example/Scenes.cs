@@ -98,6 +98,7 @@ public static class Scenes
                 Root("SC 9", typeof(AudioSource));
                 Root("GameLevelControl", typeof(GameLevelControl));
                 GameHUDControl hud = Root("GameHUDControl", typeof(GameHUDControl)).GetComponent<GameHUDControl>();
+                hud.graphicRaycaster = hud.gameObject.AddComponent<GraphicRaycaster>(); // the HUD's canvas: its buttons sit below it
                 hud.i_key = Child(hud.transform, "i_key");
                 Child(hud.i_key.transform, "t_keyNum", typeof(Text));
                 if (name == "Level 0")

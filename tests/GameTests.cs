@@ -12,17 +12,6 @@ public class GameTests : TestBase
     static GameHUDControl Hud => GameHUDControl.instance;
     static float Head => Line.length - Line.balls[Line.balls.Count - 1].d;
 
-    // 回头玩家: Lobby → 主界面 → 第一章选关 → 第 1 关信息 → 开始
-    void PlayLevel1(params string[] atInfo)
-    {
-        BootReturningPlayer();
-        Run("call MenuControl click_play", "wait 1", "call LevelControl openLevelInfor 1", "wait 1", "button levelItem(Clone)#0", "wait 1");
-        Run(atInfo);
-        Run("call LevelInforControl click_playGame", "wait 4");
-        Assert.Equal("Game", SceneManager.GetActiveScene().name);
-        Assert.Equal(0, Cop.Player_off);
-    }
-
     static void Tap(int i)
     {
         Vector3 p = Line.WorldAt(Line.balls[i].d);
@@ -38,11 +27,16 @@ public class GameTests : TestBase
         return z - a + 1;
     }
 
-    // 射向当前颜色最长的同色段;下一个球更合适时先切换
-    static void ShootBest()
+    // 射向当前颜色最长的同色段;下一个球更合适时先切换; 球都退到起点之前时只等待
+    static bool ShootBest()
     {
         int Best(int c) => Enumerable.Range(0, Line.balls.Count).Where(i => Line.balls[i].color == c && Line.balls[i].d >= 0).OrderByDescending(RunAt).DefaultIfEmpty(-1).First();
         int b = Best(Cop.current), n = Best(Cop.next);
+        if (b < 0 && n < 0)
+        {
+            Run("wait 0.3");
+            return false;
+        }
         if (n >= 0 && (b < 0 || RunAt(n) > RunAt(b)))
         {
             Run("tap 0 -4");
@@ -50,30 +44,60 @@ public class GameTests : TestBase
         }
         Tap(b);
         Run("wait 0.3");
+        return true;
+    }
+
+    // 所有球进场后, 从尾到头设成 colors
+    static void Arrange(params int[] colors)
+    {
+        while (!Line.isFedAll)
+            Run("wait 0.5");
+        Assert.Equal(colors.Length, Line.balls.Count);
+        for (int i = 0; i < colors.Length; i++)
+            Line.balls[i].color = colors[i];
+    }
+
+    // 用颜色 c 射第 i 个球
+    static void Shoot(int c, int i)
+    {
+        Cop.current = c;
+        Tap(i);
+        Run("wait 0.5");
+    }
+
+    static float Speed()
+    {
+        float d = Line.balls[Line.balls.Count - 1].d;
+        EngineHost.Step();
+        return (Line.balls[Line.balls.Count - 1].d - d) / Time.deltaTime;
     }
 
     [Fact]
     public void J16J17_PlayLevel1ToWin()
     {
-        // 登关界面买下并选中道具 1: 开局时用掉
+        // 登关界面买下道具 1: 自动选中, 开局时用掉
+        MainScreen();
         PlayLevel1("call SelectProp0 click_select", "call MarketControl buyProp false", "call MarketControl click_closeBuyProp",
-            "call TipsControl click_closeGetRes", "call SelectProp0 click_select");
+            "call TipsControl click_closeGetRes");
         Assert.Equal(0, GameBean.playerProp[0]);
         Assert.Equal("playing bg_chapter1", Host.Screen().Split('\n').First(l => l.Contains("MusicControl")).Split(": ")[1]);
         int shots = 0;
-        for (; shots < 60 && Cop.Player_off == 0; shots++)
-            ShootBest();
-        Assert.True(Hud.p_win.activeSelf);
+        for (int k = 0; k < 100 && Cop.Player_off == 0; k++)
+            shots += ShootBest() ? 1 : 0;
         Assert.Empty(Line.balls);
-        Assert.True(Cop.Score >= 12 * (9 + shots) && Hud.i_stars[2].gameObject.activeSelf);
-        Assert.Equal(3, GameBean.levelBeanList[0].levelStar);
-        Assert.Equal(1, GameBean.playerKeyNum);
+        Run("wait 1");
+        Assert.True(Hud.p_win.activeSelf);
+        // 胜利界面显示最终分数; 星数按关卡的分数线
+        Assert.Equal(LanguageMananger.getText("key_score") + ":" + Cop.Score, Hud.t_scoresEnd.text);
+        LevelData ld = GameData.instance.levelData[0];
+        int stars = Cop.Score >= ld.star3 ? 3 : Cop.Score >= ld.star2 ? 2 : 1;
+        Assert.True(Cop.Score >= 12 * (9 + shots) && Hud.i_stars[stars - 1].gameObject.activeSelf);
+        Assert.Equal(stars, GameBean.levelBeanList[0].levelStar);
+        Assert.StartsWith("[{\"levelId\":1,\"levelStar\":" + stars, PlayerPrefs.GetString("levelBean"));
         int gold = GameBean.playerGolds;
-        Assert.Contains(gold, new[] { 760, 770 }); // 800 - 60 + 20|30
-        Assert.StartsWith("[{\"levelId\":1,\"levelStar\":3", PlayerPrefs.GetString("levelBean"));
         Run("call GameHUDControl click_doubleRewarde", "wait 0.5");
         Assert.Equal(gold + 20, GameBean.playerGolds);
-        Assert.Equal(2, GameBean.playerKeyNum);
+        Assert.Equal(stars == 3 ? 2 : 0, GameBean.playerKeyNum);
         Run("call GameHUDControl click_nextLevel", "wait 1");
         Assert.Equal("第2关", Host.Find("t_levelInfor").GetComponent<MyText>().text);
         Run("call LevelInforControl click_playGame", "wait 4");
@@ -87,8 +111,15 @@ public class GameTests : TestBase
     [Fact]
     public void J18_LoseWithOneGoldRevive()
     {
+        MainScreen();
         PlayLevel1();
-        Run("wait 35");
+        Assert.Equal(0.6f, Speed(), 3);
+        // 球头过了 80% 的路程后减速, 到洞口时为 0.3
+        while (Line.balls[Line.balls.Count - 1].d < 0.9f * Line.length)
+            Run("wait 0.5");
+        float p = Line.balls[Line.balls.Count - 1].d / Line.length;
+        Assert.Equal(Mathf.Lerp(0.6f, 0.3f, (p - 0.8f) / 0.2f), Speed(), 2);
+        Run("wait 10");
         Assert.True(Hud.p_moveBack.activeSelf && GameHUDControl.isGamePause);
         Assert.Equal("100", Hud.t_revivePrice.text);
         Run("call GameHUDControl click_revive false", "wait 1");
@@ -109,6 +140,7 @@ public class GameTests : TestBase
     [Fact]
     public void J19_PropsBuySpendAndAct()
     {
+        MainScreen();
         PlayLevel1();
         BonuseCenter bc = GameObject.Find("Main Camera").GetComponent<BonuseCenter>();
         // 没有道具: 购买面板打开, 游戏等待
@@ -147,7 +179,16 @@ public class GameTests : TestBase
     [Fact]
     public void J20_PauseSwitchesResumeQuit()
     {
-        PlayLevel1();
+        MainScreen();
+        OpenLevel1();
+        Run("call LevelInforControl click_playGame");
+        while (!Hud)
+            EngineHost.Step();
+        // 球链滚入前 HUD 的射线检测关闭: 点击无效; 滚入后打开
+        Run("button toggle_music");
+        Assert.True(Cop.Player_off == -1 && !Hud.graphicRaycaster.enabled && Hud.toggle_music.isOn);
+        Run("wait 4");
+        Assert.True(Hud.graphicRaycaster.enabled);
         Run("call GameHUDControl showPause");
         float h = Head;
         Run("wait 2", "button toggle_music", "button toggle_sound");
@@ -191,6 +232,7 @@ public class GameTests : TestBase
     [Fact]
     public void J22_DebugNextLevelAndWin()
     {
+        MainScreen();
         PlayLevel1();
         Assert.True(Hud.b_toWin.activeSelf && Hud.b_toNext.activeSelf);
         Run("call GameHUDControl debug_nextLevel", "wait 1");
@@ -198,12 +240,14 @@ public class GameTests : TestBase
         Run("call GameHUDControl debug_toWin", "wait 30");
         Assert.True(Hud.p_win.activeSelf && !Hud.p_moveBack.activeSelf && !Hud.p_lose.activeSelf);
         Assert.Equal(3, GameBean.levelBeanList[1].levelStar);
+        Assert.Equal(1, GameBean.playerKeyNum); // 第一次 3 星: 1 把钥匙
         NoErrors();
     }
 
     [Fact]
     public void J30_RoadMeshAndShadow()
     {
+        MainScreen();
         PlayLevel1();
         GameObject road = Line.gameObject, shadow = road.transform.Find("Road Shadow").gameObject;
         Vector2[] pts = road.GetComponent<CurveCreator>().CalculateEvenlySpacedPoints(0.05f, 1);
@@ -219,8 +263,46 @@ public class GameTests : TestBase
     }
 
     [Fact]
+    public void WinWithoutCombosIsOneStarWithFiveGold()
+    {
+        MainScreen();
+        PlayLevel1();
+        Arrange(0, 0, 0, 1, 1, 1, 0, 0, 0);
+        Shoot(0, 7);
+        Shoot(1, 4);
+        Shoot(0, 1);
+        Run("wait 1");
+        Assert.True(Hud.p_win.activeSelf);
+        Assert.Equal((144, 1, 805), (Cop.Score, GameBean.levelBeanList[0].levelStar, GameBean.playerGolds));
+        NoErrors();
+    }
+
+    [Fact]
+    public void CombosWinMoreStarsAndTheBigStarPushesTheChainBack()
+    {
+        MainScreen();
+        PlayLevel1();
+        Arrange(1, 0, 0, 1, 1, 0, 0, 1, 1);
+        Shoot(0, 5); // 0 0 0 消除, 两边 1 1 + 1 1 合上: 第 2 次连击
+        Assert.Equal(96, Cop.Score);
+        Assert.False(Line.isMovingBack);
+        Shoot(0, 1); // 132 分, 过了大星星(0.5 * 216): 后退 1 秒, 速度 2
+        Assert.True(Line.isMovingBack);
+        Assert.Equal(-2, Speed(), 2);
+        Run("wait 4");
+        Shoot(1, 0);
+        Shoot(1, 0);
+        Run("wait 1");
+        Assert.True(Hud.p_win.activeSelf);
+        Assert.Equal((168, 2), (Cop.Score, GameBean.levelBeanList[0].levelStar));
+        Assert.Contains(GameBean.playerGolds, new[] { 810, 815 });
+        NoErrors();
+    }
+
+    [Fact]
     public void ShotRules_PairStaysComboScoresBonus()
     {
+        MainScreen();
         PlayLevel1();
         var bs = Line.balls;
         int a = 0;

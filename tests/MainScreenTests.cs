@@ -19,7 +19,6 @@ public class MainScreenTests : TestBase
     }
 
     static LevelControl L { get { return LevelControl.instance; } }
-    static string Text(string name) { return Host.Find(name).GetComponent<UnityEngine.UI.Text>().text; }
     static bool Loaded(string scene) { return EngineHost.loadedScenes.Any(s => s.name == scene); }
     static float X(string name) { return Host.Find(name).transform.position.x; }
 

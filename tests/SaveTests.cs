@@ -4,13 +4,10 @@ using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class SaveTests : TestBase
 {
-    static string Text(string name) { return Host.Find(name).GetComponent<Text>().text; }
-
     // the app is killed (it saves on exit), the save file edited
     void KillAndEditSave(params (string key, JsonNode value)[] changes)
     {
@@ -60,8 +57,8 @@ public class SaveTests : TestBase
     [Fact]
     public void NewDayResetsDailyCounters()
     {
-        BootReturningPlayer();
-        Run("call MenuControl click_play", "call LevelControl click_getAdsReward", "wait 0.1", "call TipsControl click_closeGetRes");
+        MainScreen();
+        Run("call LevelControl click_getAdsReward", "wait 0.1", "call TipsControl click_closeGetRes");
         KillAndEditSave(("isSignToDay", 1), ("signTime", DateTime.Now.Ticks + ""), ("endlessEnterTicket", 1), ("endlessGetEnterTicket", 0), ("clickShopTodayCount", 3), ("adsAwheelCount", 2));
         Func<string> daily = () => string.Join(",", GameBean.adsWatchValues, GameBean.isSignToDay, GameBean.endlessEnterTicket,
             GameBean.endlessGetEnterTicket, GameBean.clickShopTodayCount, GameBean.adsAwheelCount);
@@ -71,6 +68,8 @@ public class SaveTests : TestBase
         KillAndEditSave(("time_ad", yesterday), ("signTime", yesterday));
         Host.Boot();
         Assert.Equal("0,0,5," + GameBean.endlessGetEnterTicketMax + ",0,0", daily());
+        Host.Boot(); // 新一天的门票已存盘
+        Assert.Equal((5, GameBean.endlessGetEnterTicketMax), (GameBean.endlessEnterTicket, GameBean.endlessGetEnterTicket));
         Run("call MenuControl click_play");
         Assert.Equal("5/5", Text("t_endlessTicket"));
         Host.Find("b_sign"); // the sign-in button is back

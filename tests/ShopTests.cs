@@ -4,19 +4,10 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 public class ShopTests : TestBase
 {
-    void Start()
-    {
-        BootReturningPlayer();
-        Run("call MenuControl click_play", "wait 0.5");
-    }
-
-    static string T(string name) { return Host.Find(name).GetComponent<Text>().text; }
-
     static string Tip(string key) { return LanguageMananger.getText(key); }
 
     // 计费 SDK 的支付回调: 只有测试自己发送
@@ -24,39 +15,42 @@ public class ShopTests : TestBase
 
     void Endless(params string[] then) { Run("call LevelControl click_openEndless", "wait 0.5"); Run(then); }
 
-    static void PlayLevel1() { Run("call LevelControl openLevelInfor 1", "wait 0.5", "button levelItem(Clone)#0", "wait 0.5", "call LevelInforControl click_playGame", "wait 1.5"); }
-
     [Fact]
     public void CloudSaveRestoresAnotherSaveAndShowsTips()
     {
-        Start();
+        MainScreen();
         GameBean.playerGolds = 4321;
         GameBean.playerProp[2] = 7;
         GameBean.endlessStarCollect[1] = 3;
         GameBean.skin_state_p = new[] { 1, 2, 0 };
         GameBean.skillLv[0] = 2;
+        GameBean.isAdState = 1;
+        GameBean.signDay = 4;
+        GuideManange.guideIndex = 17;
         string json = GameBean.getLocalSaveValue();
         File.Delete(savePath);
-        Start();
+        MainScreen();
         Assert.Equal(0, GameBean.playerProp[2]);
         Run("call LevelControl click_showSetting", "wait 0.5", "sdk GooglePlaySaveControl OnSnapshotLoadedErr");
-        Assert.Equal(Tip("key_cloudLoadErr"), T("t_tips"));
+        Assert.Equal(Tip("key_cloudLoadErr"), Text("t_tips"));
         Run("sdk GooglePlaySaveControl OnSnapshotSaved");
-        Assert.Equal(Tip("key_cloudSaveDone"), T("t_tips"));
+        Assert.Equal(Tip("key_cloudSaveDone"), Text("t_tips"));
         Assert.False(SettingControl.instance.p_cloud.activeSelf);
         SettingControl.instance.p_cloud.SetActive(true);
         Run("sdk GooglePlaySaveControl OnSnapshotLoaded " + json);
-        Assert.Equal(Tip("key_cloudLoadDone"), T("t_tips"));
+        Assert.Equal(Tip("key_cloudLoadDone"), Text("t_tips"));
         Assert.False(SettingControl.instance.p_cloud.activeSelf);
+        Assert.Equal(17, PlayerPrefs.GetInt("guideIndex")); // 引导进度已存盘(启动时 >1 记为完成)
         Host.Boot(); // 已存盘
         Assert.Equal((4321, 7, 3, 2, 2), (GameBean.playerGolds, GameBean.playerProp[2], GameBean.endlessStarCollect[1], GameBean.skin_state_p[1], GameBean.skillLv[0]));
+        Assert.Equal((1, 4), (GameBean.isAdState, GameBean.signDay));
         NoErrors();
     }
 
     [Fact]
     public void BackgroundSchedulesRemindersAndForegroundCancelsThem()
     {
-        Start();
+        MainScreen();
         Run("background");
         Assert.Subset(LocalNotification.scheduled.Select(n => n.id).ToHashSet(), new[] { 2, 3, 4, 5 }.ToHashSet());
         Assert.All(LocalNotification.scheduled, n => Assert.True(n.delay > TimeSpan.Zero));
@@ -67,18 +61,18 @@ public class ShopTests : TestBase
     [Fact]
     public void EndlessMapsShowStarsLocksPreviewAndPlaySpendsATicket()
     {
-        Start();
+        MainScreen();
         GameBean.endlessStarCollect = new[] { 3, 1, 0 }; // 共 4 星: 第 2 张图(需 3 星)已解锁, 第 3 张(需 6 星)未解锁
         Endless("call \"endlessItem(Clone)#1\" click_select");
-        Assert.Equal("4/15", T("t_endlessStar"));
+        Assert.Equal("4/15", Text("t_endlessStar"));
         Transform[] items = EndlessControl.instance.GetComponentsInChildren<EndlessItemControl>().Select(i => i.transform).ToArray();
         Assert.Equal(new[] { 3, 1, 0 }, items.Select(i => i.Cast<Transform>().Count(c => c.name.StartsWith("i_starList") && c.gameObject.activeSelf)));
         Assert.Equal(new[] { false, false, true }, items.Select(i => i.Find("i_lock").gameObject.activeSelf));
         EndlessControl ec = EndlessControl.instance;
         Assert.Equal(ec.miniMapList[1], ec.i_miniMap.sprite);
         Assert.Equal(1, ec.i_starList.Count(s => s.activeSelf));
-        Assert.Equal(Tip("key_endlessName_2"), T("t_endlessName"));
-        Assert.Contains("3", T("t_unlockNeed"));
+        Assert.Equal(Tip("key_endlessName_2"), Text("t_endlessName"));
+        Assert.Contains("3", Text("t_unlockNeed"));
         Run("button b_play", "wait 3");
         Assert.Equal((4, 1, GameMode.Endless), (GameBean.endlessEnterTicket, GameBean.currentLevelID, GameBean.selectGameMode));
         Assert.Equal("Game", SceneManager.GetActiveScene().name);
@@ -88,41 +82,38 @@ public class ShopTests : TestBase
     [Fact]
     public void LockedEndlessMapCannotBePlayed()
     {
-        Start();
+        MainScreen();
         Endless("call \"endlessItem(Clone)#2\" click_select");
         Assert.True(EndlessControl.instance.view_lock.activeSelf);
-        Assert.Equal(Tip("key_sceneUnlockNeed").Replace("~", "6 "), T("t_unlockNeed"));
-        Assert.StartsWith("error", Host.Run("button b_play"));
-        Run("wait 2");
-        Assert.Equal(5, GameBean.endlessEnterTicket);
-        Assert.DoesNotContain(EngineHost.loadedScenes, s => s.name == "Game");
+        Assert.False(EndlessControl.instance.view_unlock.activeSelf); // 开始按钮在 view_unlock 里
+        Assert.Equal(Tip("key_sceneUnlockNeed").Replace("~", "6 "), Text("t_unlockNeed"));
     }
 
     [Fact]
     public void NoTicketOpensFreeTicketsAndAVideoGivesFive()
     {
-        Start();
+        MainScreen();
         GameBean.endlessEnterTicket = 0;
         GameBean.endlessGetEnterTicket = 2;
         Endless("button b_play");
         Assert.True(MarketControl.instance.p_freeEndless.activeSelf);
-        Assert.Equal(Tip("key_endlessFreeNum") + 2, T("t_getFreeNum"));
+        Assert.Equal(Tip("key_endlessFreeNum") + 2, Text("t_getFreeNum"));
         Run("call MarketControl click_getFreeEndless", "wait 0.1");
         Assert.Equal(1, PhoneSdk.Count("ShowVideo"));
         Assert.Equal((5, 1), (GameBean.endlessEnterTicket, GameBean.endlessGetEnterTicket));
-        Assert.Equal(Tip("key_endlessFreeNum") + 1, T("t_getFreeNum"));
-        Assert.Equal("5/5", T("t_endlessTicket"));
+        Assert.Equal(Tip("key_endlessFreeNum") + 1, Text("t_getFreeNum"));
+        Assert.Equal("5/5", Text("t_endlessTicket"));
         NoErrors();
     }
 
     [Fact]
     public void NoFreeTicketsLeftShowsATipAndNoVideo()
     {
-        Start();
+        MainScreen();
         GameBean.endlessEnterTicket = 0;
         GameBean.endlessGetEnterTicket = 0;
         Endless("button b_play", "call MarketControl click_getFreeEndless", "wait 0.1");
-        Assert.Equal(Tip("key_noNum"), T("t_tips"));
+        Assert.Equal(Tip("key_noNum"), Text("t_tips"));
         Assert.Equal(0, PhoneSdk.Count("ShowVideo"));
         Assert.Equal(0, GameBean.endlessEnterTicket);
     }
@@ -130,7 +121,7 @@ public class ShopTests : TestBase
     [Fact]
     public void ShopTabsNoAdsMarkAndPropsForGold()
     {
-        Start();
+        MainScreen();
         int gold = GameBean.playerGolds;
         MarketControl m = MarketControl.instance;
         Run("call LevelControl click_showShop");
@@ -142,14 +133,14 @@ public class ShopTests : TestBase
         Run("call MarketControl click_closeShop", "call MarketControl showBuyProp 4", "call MarketControl buyProp true");
         Assert.Equal(new[] { 3, 0, 0, 1, 3, 0 }, GameBean.playerProp);
         Assert.Equal(gold - 150 - 80 - 200, GameBean.playerGolds);
-        Assert.Equal(Tip("key_prop_name_5") + " x3", T("t_getRes"));
+        Assert.Equal(Tip("key_prop_name_5") + " x3", Text("t_getRes"));
         NoErrors();
     }
 
     [Fact]
     public void TooLittleGoldOpensTheShop()
     {
-        Start();
+        MainScreen();
         GameBean.playerGolds = 10;
         MarketControl m = MarketControl.instance;
         Run("call MarketControl showBuyProp 0", "call MarketControl buyProp false");
@@ -166,7 +157,7 @@ public class ShopTests : TestBase
     [Fact]
     public void PaidPacksAskBillingAndOnlyTheCallbackGrants()
     {
-        Start();
+        MainScreen();
         int gold = GameBean.playerGolds;
         Run("call LevelControl click_showShop", "call iap_golds_0 buy", "call iap_libao_1 buy", "wait 1");
         Assert.Equal(2, PhoneSdk.purchases.Count);
@@ -187,7 +178,7 @@ public class ShopTests : TestBase
     [Fact]
     public void BillingStaysUnpaidWithoutASuccessfulCallback()
     {
-        Start();
+        MainScreen();
         int gold = GameBean.playerGolds;
         Run("call LevelControl click_showShop");
         string[] packs = { "iap_ads", "iap_golds_0", "iap_golds_1", "iap_golds_2", "iap_golds_3", "iap_libao_1", "iap_libao_2" };
@@ -204,7 +195,7 @@ public class ShopTests : TestBase
     [Fact]
     public void SkinsBoughtWithGoldAreSelectedAndShownInTheGame()
     {
-        Start();
+        MainScreen();
         GameBean.playerGolds = 2000;
         Run("call LevelControl click_showShop", "button toggle_skin", "call paitai_1 buySkin", "call dongkou_2 buySkin");
         Assert.Equal((1, 1), (GameBean.skin_state_p[1], GameBean.skin_state_d[2]));
@@ -222,7 +213,7 @@ public class ShopTests : TestBase
     [Fact]
     public void SkillsSelectUpgradeToMaxAndChangeTheGame()
     {
-        Start();
+        MainScreen();
         GameBean.playerGolds = 2000;
         Run("call LevelControl click_showYangcheng", "wait 0.5", "call YangChengControl selectSkill 1");
         Run("call YangChengControl upgrade 1", "call YangChengControl upgrade 1", "call YangChengControl upgrade 1");
@@ -237,7 +228,9 @@ public class ShopTests : TestBase
         Run("call MenuControl click_play", "wait 0.5", "call LevelControl click_showYangcheng", "wait 0.5", "call YangChengControl selectSkill 2");
         PlayLevel1();
         Assert.Equal(12, GameHUDControl.instance.Score_OneBall);
-        Assert.Equal(GameData.instance.levelData[0].BaseSpeed * 0.95f, GameObject.FindObjectOfType<ControlOfLine>().saveBaseSpeed, 4);
+        ControlOfLine line = GameObject.FindObjectOfType<ControlOfLine>();
+        Assert.Equal(GameData.instance.levelData[0].BaseSpeed * 0.95f, line.saveBaseSpeed, 4);
+        Assert.Equal(GameData.instance.levelData[0].EndSpeed * 0.95f, line.EndSpeed, 4);
         NoErrors();
     }
 }

@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 public class StartTests : TestBase
 {
-    static string Text(string name) { return Host.Find(name).GetComponent<Text>().text; }
-
     [Fact]
     public void NewPlayerGoesThroughLoadingToTutorial()
     {
@@ -34,9 +31,9 @@ public class StartTests : TestBase
     [Fact]
     public void LoadingScreenCountsToFullThenShowsTarget()
     {
-        BootReturningPlayer();
-        Run("call MenuControl click_play", "call LevelControl openLevelInfor 1", "wait 0.1", "button levelItem(Clone)#0", "wait 0.1",
-            "call LevelInforControl click_playGame");
+        MainScreen();
+        OpenLevel1();
+        Run("call LevelInforControl click_playGame");
         List<int> shown = new List<int>();
         for (int i = 0; i < 600 && LoadingHUDControl.instance; i++)
         {
@@ -63,8 +60,8 @@ public class StartTests : TestBase
     [Fact]
     public void BackKeyClosesTopWindowThenAsksToExit()
     {
-        BootReturningPlayer();
-        Run("call MenuControl click_play", "call LevelControl click_showShop", "call MarketControl showBuyProp 0", "key escape");
+        MainScreen();
+        Run("call LevelControl click_showShop", "call MarketControl showBuyProp 0", "key escape");
         Assert.False(MarketControl.instance.p_buyProp.activeSelf);
         Assert.True(MarketControl.instance.p_shop.activeSelf);
         Run("key escape");
@@ -78,8 +75,8 @@ public class StartTests : TestBase
     [Fact]
     public void BackKeyIgnoredWhileRewardPanelShows()
     {
-        BootReturningPlayer();
-        Run("call MenuControl click_play", "call MarketControl showBuyProp 0", "call MarketControl buyProp false", "key escape");
+        MainScreen();
+        Run("call MarketControl showBuyProp 0", "call MarketControl buyProp false", "key escape");
         Assert.True(TipsControl.instance.p_getRes.activeSelf);
         Assert.True(MarketControl.instance.p_buyProp.activeSelf);
         Run("call TipsControl click_closeGetRes", "key escape");

@@ -603,6 +603,7 @@ public class GameBean
             adsAwheelCount = 0;
             endlessEnterTicket = endlessEnterTicketMax;
             endlessGetEnterTicket = endlessGetEnterTicketMax;
+            saveEndlessData();
         }
         dt_2 = new DateTime(signTime.Year, signTime.Month, signTime.Day, 0, 0, 0);
         if (dt_1.Subtract(dt_2).Days >= 1)
@@ -891,7 +892,15 @@ public class GameBean
             updateHUD();
             updateText();
             saveGameData();
-            saveSkinState(); saveEndlessData(); saveSkillData(); // 云存档恢复的皮肤、无尽星星、技能也要存盘
+            // 云存档恢复的皮肤、无尽星星、技能、签到、免费宝箱、引导、去广告也要存盘
+            saveSkinState();
+            saveEndlessData();
+            saveSkillData();
+            saveSignData();
+            saveFreeBoxData();
+            GuideManange.saveGuideData();
+            if (isAdState == 1)
+                saveAdsState();
         }
 
 

@@ -40,6 +40,7 @@ public class TipsControl : MonoBehaviour
         }
         t_getRes.text = s;
         p_getRes.SetActive(true);
+        GameBean.FuncUpdateHUD(); // 奖励已发放: 先刷新界面(如选道具的数量)
     }
 
     public void click_closeGetRes()

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
 using UnityEngine;
 
 //一条球链:沿曲线(CurveCreator)滚向洞口(曲线终点)
@@ -14,7 +13,6 @@ public class ControlOfLine : MonoBehaviour
         public GameObject obj;
     }
 
-    public static Color[] ballColors = { Color.red, Color.green, Color.blue, Color.yellow, new Color(1, 0, 1, 1), new Color(0, 1, 1, 1), Color.white };
     public const float pathSpacing = 0.05f;//曲线取点间距
     public const float rollInSpeed = 10f;//开场滚入速度
     public const float pullSpeed = 6f;//缺口两端同色时前段回吸速度
@@ -24,9 +22,10 @@ public class ControlOfLine : MonoBehaviour
 
     [HideInInspector]
     public ControlOfPl GetOnce;//发射器
-    public int lineIndex;
     public float BaseSpeed;//单位/秒
     public float saveBaseSpeed;
+    public float EndSpeed;//到洞口时的速度
+    public float slowdownProgressPer;//球头走过这部分路程后开始减速
     public int[] continueSameBallPer;
     public int[] SetOfColorNum;//可出现的颜色
     public int StartBalls;
@@ -92,7 +91,7 @@ public class ControlOfLine : MonoBehaviour
             {
                 //新手引导(guide_11 之前)球链停住等玩家
                 bool hold = GetOnce.Player_off == 0 && GuideManange.isDoGuide && GuideManange.guideIndex < (int)GuideIndex.guide_11;
-                balls[0].d += (GetOnce.Player_off == -1 ? rollInSpeed : (hold ? 0 : BaseSpeed)) * dt;
+                balls[0].d += (GetOnce.Player_off == -1 ? rollInSpeed : (hold ? 0 : speed())) * dt;
             }
             //尾段推着前面的球走
             for (int i = 1; i < balls.Count; i++)
@@ -110,6 +109,15 @@ public class ControlOfLine : MonoBehaviour
             }
         }
         place();
+    }
+
+    //关卡:球头过了 slowdownProgressPer 后逐渐减速,到洞口时为 EndSpeed(无尽模式的速度由难度定)
+    float speed()
+    {
+        float p = balls[balls.Count - 1].d / length;
+        if (isEndless || p <= slowdownProgressPer)
+            return BaseSpeed;
+        return Mathf.Min(BaseSpeed, Mathf.Lerp(saveBaseSpeed, EndSpeed, (p - slowdownProgressPer) / (1 - slowdownProgressPer)));
     }
 
     //缺口两端同色:前段往回吸
@@ -300,7 +308,7 @@ public class ControlOfLine : MonoBehaviour
     {
         Ball b = new Ball();
         b.d = d;
-        b.obj = new GameObject("Ball", typeof(SpriteRenderer));
+        b.obj = new GameObject("Ball");
         b.obj.transform.SetParent(transform, false);
         GameObject shadow = new GameObject("Shadow", typeof(ShadowControl));
         shadow.transform.SetParent(b.obj.transform, false);
@@ -313,7 +321,6 @@ public class ControlOfLine : MonoBehaviour
     {
         b.color = c;
         b.obj.name = "Ball " + c;
-        b.obj.GetComponent<SpriteRenderer>().color = ballColors[c % ballColors.Length];
     }
 
     void removeAt(int k)
@@ -331,15 +338,5 @@ public class ControlOfLine : MonoBehaviour
                 b.obj.SetActive(b.d >= 0);
             b.obj.transform.localPosition = PointAt(b.d);
         }
-    }
-
-    //例:"line 0: 0 1 - 1 0 2 | head to hole 12.3"(尾到头,"-" 为缺口)
-    public override string ToString()
-    {
-        System.Text.StringBuilder s = new System.Text.StringBuilder("line " + lineIndex + ":");
-        foreach (Ball b in balls)
-            s.Append(b.gapBehind ? " - " : " ").Append(b.color);
-        float head = balls.Count > 0 ? Mathf.Max(length - balls[balls.Count - 1].d, 0) : length;
-        return s.Append(" | head to hole ").Append(head.ToString("0.0", CultureInfo.InvariantCulture)).ToString();
     }
 }

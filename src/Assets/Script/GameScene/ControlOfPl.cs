@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
 using UnityEngine;
 
 //关卡根节点:读关卡数据,管理球链,也是发射器(当前球/下一个球)
@@ -21,9 +20,11 @@ public class ControlOfPl : MonoBehaviour
     public bool isBomb;//当前球是炸弹
     public float bombRadius = 2f;
     public float swapRadius = 1f;//点在发射台多近算切换
+    public float starPushTime = 1f;//大星星导致的后退时长(秒)
 
     Transform playerBase;
     bool isEnd;
+    bool isStarPushed;
 
     void Awake()
     {
@@ -39,14 +40,18 @@ public class ControlOfPl : MonoBehaviour
         {
             ControlOfLine l = SetOfLines[i];
             l.GetOnce = this;
-            l.lineIndex = i;
             int[] c2 = _levelData.levelColorList2;
             l.SetOfColorNum = (i == 1 && c2 != null && c2.Length > 0) ? c2 : _levelData.levelColorList1;
             l.continueSameBallPer = _levelData.continueSameBallPer;
             l.BaseSpeed = _levelData.BaseSpeed;
+            l.EndSpeed = _levelData.EndSpeed;
             if (GameBean.skill_select_index == 2)
+            {
                 l.BaseSpeed = GameBean.getSkillValue(l.BaseSpeed, false);
+                l.EndSpeed = GameBean.getSkillValue(l.EndSpeed, false);
+            }
             l.saveBaseSpeed = l.BaseSpeed;
+            l.slowdownProgressPer = _levelData.slowdownProgressPer;
             l.StartBalls = _levelData.StartBalls;
             l.ballNum = (_levelData.ballNum + SetOfLines.Length - 1 - i) / SetOfLines.Length;//总数分给各条线
         }
@@ -66,6 +71,9 @@ public class ControlOfPl : MonoBehaviour
             Player_off = 0;
             current = fieldColor();
             next = fieldColor();
+            //球链进场后 HUD 才接受点击
+            if (GameHUDControl.instance)
+                GameHUDControl.instance.EnableGraphicRaycaster();
             //新手关:球链进场后开始引导
             if (GameBean.currentLevelID == -1 && GuideManange.instance && FrameworkInit.instance)
                 GuideManange.instance.doGuide();
@@ -141,7 +149,7 @@ public class ControlOfPl : MonoBehaviour
             Player_off = 1;
             CanThrow.z = 1;
             if (h)
-                h.showWin();
+                h.Invoke("showWin", 1f);//等分数滚动完再显示胜利界面
         }
     }
 
@@ -226,6 +234,13 @@ public class ControlOfPl : MonoBehaviour
         if (combo >= 2)
             Score += Mathf.RoundToInt(h.Score_Bonuse * (1 + h.Score_Combo * (combo - 2)));
         h.setScores(Score);
+        //关卡:分数进度(Score / star3)第一次到达大星星位置,球链后退一会儿
+        if (!isStarPushed && GameBean.selectGameMode != GameMode.Endless && Score >= _levelData.starProgressPer * _levelData.star3)
+        {
+            isStarPushed = true;
+            foreach (ControlOfLine l in SetOfLines)
+                l.RollBack(starPushTime, _levelData.starPushSpeed);
+        }
     }
 
     //球链到达洞口
@@ -267,10 +282,5 @@ public class ControlOfPl : MonoBehaviour
         foreach (ControlOfLine l in SetOfLines)
             l.Clear(b => b.color == c);
         fixShooter();
-    }
-
-    public override string ToString()
-    {
-        return "shooter: current " + (isBomb ? "bomb" : current.ToString(CultureInfo.InvariantCulture)) + " next " + next + " | score " + Score;
     }
 }
