@@ -1,8 +1,7 @@
 /// <summary>
-/// 存钱罐金币信息: 每级存钱罐可存的金币上限
+/// 存钱罐信息(PigMananger.pigGoldPrice)
 /// </summary>
 [System.Serializable]
 public class PigGold
 {
-    public int[] maxGolds = { 1000, 2000, 4000, 8000 };
 }
