@@ -20,7 +20,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, OutQuad, OutExpo }
+    public enum Ease { Linear, OutQuad, OutExpo }
 
     public abstract class Tween
     {
@@ -77,7 +77,6 @@ namespace DG.Tweening
         }
         public void Pause() { isPlaying = false; }
         public void Play() { isPlaying = true; }
-        public void Complete() { Kill(true); }
     }
 
     public class Tweener : Tween { }
@@ -117,10 +116,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
-        {
-            return Add(null, duration, () => { float a = getter(); return p => setter(a + (endValue - a) * p); });
-        }
         public static Tweener To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration)
         {
             return Add(null, duration, () => { int a = getter(); return p => setter((int)Math.Round(a + (endValue - a) * (double)p)); });
@@ -152,7 +147,7 @@ namespace DG.Tweening
 
     public static class TweenSettingsExtensions
     {
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.easeType = ease == Ease.Unset ? Ease.OutQuad : ease; return t; }
+        public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.easeType = ease; return t; }
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
     }

@@ -52,7 +52,6 @@ namespace LitJson
 
         public static implicit operator JsonData(bool data) { return new JsonData(data); }
         public static implicit operator JsonData(int data) { return new JsonData(data); }
-        public static implicit operator JsonData(long data) { return new JsonData(data); }
         public static implicit operator JsonData(double data) { return new JsonData(data); }
         public static implicit operator JsonData(string data) { return new JsonData(data); }
 

@@ -10,14 +10,7 @@ public class LocalNotification
 {
     public class Action
     {
-        public string Identifier, Title;
-        public MonoBehaviour Handler;
-        public Action(string identifier, string title, MonoBehaviour handler)
-        {
-            Identifier = identifier;
-            Title = title;
-            Handler = handler;
-        }
+        public Action(string identifier, string title, MonoBehaviour handler) { }
     }
 
     public class Scheduled
@@ -25,8 +18,7 @@ public class LocalNotification
         public int id;
         public TimeSpan delay;
         public DateTime due;
-        public string title, message, channel;
-        public Action[] actions;
+        public string title, message;
         public override string ToString() { return id + " in " + delay + ": " + title + " / " + message; }
     }
 
@@ -38,7 +30,7 @@ public class LocalNotification
         bool vibrate = true, bool lights = true, string bigIcon = "", string soundName = null, string channel = "default", params Action[] actions)
     {
         scheduled.RemoveAll(n => n.id == id);
-        scheduled.Add(new Scheduled { id = id, delay = delay, due = DateTime.Now + delay, title = title, message = message, channel = channel, actions = actions });
+        scheduled.Add(new Scheduled { id = id, delay = delay, due = DateTime.Now + delay, title = title, message = message });
         Debug.Log("LocalNotification.SendNotification " + id + " in " + delay);
         return id;
     }

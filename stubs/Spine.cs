@@ -6,7 +6,7 @@
 //                            "events":[{"time":t,"name":"<event>"}]}, ...}}
 // Only animation names, event keys and times are read. An animation's Duration is, as in Spine, the largest "time"
 // of any of its timelines (the placeholder uses one root "rotate" timeline to give it).
-// The state advances on EngineHost.frameTick by Time.deltaTime * timeScale while the SkeletonGraphic is active and
+// The state advances on EngineHost.frameTick by Time.deltaTime while the SkeletonGraphic is active and
 // enabled (as its Update would). Per track: Event at each event's time, Complete at the end of each loop, then the
 // queued entry (AddAnimation with delay <= 0 starts when the previous entry completes). No mixing, no drawing.
 using System;
@@ -20,7 +20,6 @@ namespace Spine
     {
         public string Name { get; }
         public EventData(string name) { Name = name; }
-        public override string ToString() { return Name; }
     }
 
     public class Event
@@ -28,7 +27,6 @@ namespace Spine
         public EventData Data { get; }
         public float Time { get; }
         public Event(float time, EventData data) { Time = time; Data = data; }
-        public override string ToString() { return Data.Name; }
     }
 
     public class Animation
@@ -37,7 +35,6 @@ namespace Spine
         public float Duration { get; set; }
         internal readonly List<Event> events = new List<Event>();
         public Animation(string name, float duration) { Name = name; Duration = duration; }
-        public override string ToString() { return Name; }
     }
 
     public class SkeletonData
@@ -88,7 +85,6 @@ namespace Spine
         public float Delay { get; set; }
         public float TrackTime { get; set; }
         public TrackEntry Next { get; internal set; }
-        public override string ToString() { return Animation == null ? "<none>" : Animation.Name; }
     }
 
     public class AnimationState
@@ -97,7 +93,6 @@ namespace Spine
         public delegate void TrackEntryEventDelegate(TrackEntry trackEntry, Event e);
         public event TrackEntryDelegate Complete;
         public event TrackEntryEventDelegate Event;
-        public float TimeScale = 1;
         readonly SkeletonData data;
         readonly List<TrackEntry> tracks = new List<TrackEntry>();
 
@@ -146,7 +141,6 @@ namespace Spine
 
         public void Update(float delta)
         {
-            delta *= TimeScale;
             for (int i = 0; i < tracks.Count; i++)
             {
                 var e = tracks[i];
@@ -218,7 +212,6 @@ namespace Spine.Unity
     public class SkeletonGraphic : UnityEngine.UI.MaskableGraphic
     {
         public const string skeletonPath = "Spine/skeleton";
-        public float timeScale = 1;
         [NonSerialized] Spine.AnimationState state;
 
         static SkeletonData skeletonData;
@@ -253,7 +246,7 @@ namespace Spine.Unity
             foreach (var g in live.ToArray())
             {
                 if (!g) { live.Remove(g); continue; }
-                if (g.isActiveAndEnabled) g.state.Update(Time.deltaTime * g.timeScale);
+                if (g.isActiveAndEnabled) g.state.Update(Time.deltaTime);
             }
         }
     }

@@ -54,7 +54,6 @@ namespace UnityEngine.UI
         public virtual void OnPointerClick(PointerEventData eventData)
         {
             if (!Clickable()) return;
-            EventSystem.Touched(eventData);
             m_OnClick.Invoke();
         }
     }
@@ -91,7 +90,6 @@ namespace UnityEngine.UI
         public virtual void OnPointerClick(PointerEventData eventData)
         {
             if (!Clickable()) return;
-            EventSystem.Touched(eventData);
             isOn = !isOn;
         }
     }
@@ -118,22 +116,9 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        public class SliderEvent : UnityEvent<float> { }
-        public SliderEvent onValueChanged = new SliderEvent();
-        public float minValue = 0, maxValue = 1;
         [SerializeField] float m_Value;
 
-        public float value
-        {
-            get { return m_Value; }
-            set
-            {
-                float v = Mathf.Clamp(value, minValue, maxValue);
-                if (m_Value == v) return;
-                m_Value = v;
-                onValueChanged.Invoke(v);
-            }
-        }
+        public float value { get { return m_Value; } set { m_Value = Mathf.Clamp01(value); } }
     }
 
     public class GraphicRaycaster : UIBehaviour { }

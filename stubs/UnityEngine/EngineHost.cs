@@ -65,10 +65,8 @@ namespace UnityEngine
         static void Frame()
         {
             Time.frameCount++;
-            Time.unscaledDeltaTime = frameTime;
             Time.deltaTime = frameTime * Time.timeScale;
             Time.time += Time.deltaTime;
-            Time.realtimeSinceStartup += frameTime;
             Input.BeginFrame();
             SceneManager.Process();
             RunStarts();
@@ -186,7 +184,7 @@ namespace UnityEngine
             Resources.cache.Clear();
             dontDestroyScene = new SceneData("DontDestroyOnLoad");
             activeScene = loadingScene = null;
-            Time.time = Time.realtimeSinceStartup = 0;
+            Time.time = 0;
             Time.frameCount = 0;
             Time.timeScale = 1;
             Input.pendingKeys.Clear();
@@ -204,12 +202,10 @@ namespace UnityEngine
         internal LoadSceneMode mode;
         internal bool unload;
         public float progress { get; internal set; }
-        public bool isDone { get; internal set; }
         public bool allowSceneActivation = true;
         internal void Complete()
         {
             progress = 1;
-            isDone = true;
         }
     }
 
@@ -237,7 +233,6 @@ namespace UnityEngine.SceneManagement
         readonly int handle;
         internal Scene(int handle) { this.handle = handle; }
         public string name { get { return SceneData.Get(handle)?.name; } }
-        public bool isLoaded { get { return SceneData.Get(handle)?.isLoaded ?? false; } }
         public override string ToString() { return name; }
     }
 

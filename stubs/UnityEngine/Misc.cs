@@ -14,25 +14,21 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; } = EngineHost.frameTime;
-        public static float unscaledDeltaTime { get; internal set; } = EngineHost.frameTime;
         public static float time { get; internal set; }
-        public static float realtimeSinceStartup { get; internal set; }
         public static int frameCount { get; internal set; }
         public static float timeScale = 1;
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+    public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, LinuxPlayer = 13 }
 
     public static class Application
     {
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static int targetFrameRate = -1;
-        public static bool isPlaying { get { return true; } }
     }
 
     public static class Screen
     {
-        public static int width = 1080, height = 1920;
         public static int sleepTimeout;
     }
 
@@ -95,15 +91,9 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text { get; internal set; }
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
-        public override string ToString() { return text; }
     }
 
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)Activator.CreateInstance(typeof(T), true); }
-        public static ScriptableObject CreateInstance(Type t) { return (ScriptableObject)Activator.CreateInstance(t, true); }
-    }
+    public class ScriptableObject : Object { }
 
     // Resources.Load: 文本与 ScriptableObject(JSON) 来自程序旁的 Resources 目录, 预制体来自宿主
     public static class Resources
@@ -113,7 +103,6 @@ namespace UnityEngine
         public static string root = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static Object Load(string path, Type type)
         {
             if (cache.TryGetValue((path, type), out var hit) && hit) return hit;
@@ -131,7 +120,7 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Alpha0 = 48, A = 97, Mouse0 = 323 }
+    public enum KeyCode { Backspace = 8, Escape = 27 }
 
     public static class Input
     {
@@ -156,12 +145,10 @@ namespace UnityEngine
 
     // 空白的美术资源占位
     public class Sprite : Object { }
-    public class Texture : Object { }
-    public class AudioClip : Object { public float length = 1; }
+    public class AudioClip : Object { }
     public class Material : Object
     {
         public Vector2 mainTextureScale = Vector2.one;
-        public Color color = Color.white;
         public Material() { }
     }
     public class Mesh : Object
@@ -177,11 +164,7 @@ namespace UnityEngine
     }
     public class Renderer : Component
     {
-        public bool enabled = true;
         public Material sharedMaterial;
-        public Material material { get { return sharedMaterial ?? (sharedMaterial = new Material()); } set { sharedMaterial = value; } }
-        public int sortingOrder;
-        public string sortingLayerName = "Default";
     }
     public class MeshRenderer : Renderer { }
     public class SpriteRenderer : Renderer
@@ -195,13 +178,12 @@ namespace UnityEngine
         {
             get
             {
-                var go = EngineHost.objects.FirstOrDefault(g => g.activeInHierarchy && (g.tag == "MainCamera" || g.name == "Main Camera") && g.GetComponent<Camera>() != null);
+                var go = EngineHost.objects.FirstOrDefault(g => g.activeInHierarchy && g.name == "Main Camera" && g.GetComponent<Camera>() != null);
                 return go?.GetComponent<Camera>();
             }
         }
         // 屏幕坐标即世界坐标 (x, y)
         public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
-        public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
     }
     public class Canvas : Behaviour { }
     public class AudioSource : Behaviour
@@ -209,26 +191,20 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop, mute;
         public bool isPlaying { get; private set; }
-        public string lastPlayed { get; private set; }
-        public void Play() { isPlaying = clip != null; lastPlayed = clip?.name; }
+        public void Play() { isPlaying = clip != null; }
         public void Stop() { isPlaying = false; }
         public void Pause() { isPlaying = false; }
         public void UnPause() { isPlaying = clip != null; }
-        public void PlayOneShot(AudioClip c) { if (c != null) lastPlayed = c.name; }
+        public void PlayOneShot(AudioClip c) { }
     }
     public class Animation : Behaviour
     {
-        public string lastPlayed { get; private set; }
-        public bool isPlaying { get { return lastPlayed != null; } }
-        public bool Play() { return Play("default"); }
-        public bool Play(string animation) { lastPlayed = animation; return true; }
-        public void Stop() { lastPlayed = null; }
+        public bool Play(string animation) { return true; }
     }
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
+        public void Stop() { }
     }
 
     public static class RectTransformUtility
@@ -243,15 +219,14 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+    [AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute(float height) { } }
     [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
     }
 }
