@@ -122,26 +122,30 @@ public static class Host
         }
     }
 
+    /// A deep copy (arrays, a collection's inner arrays, every field of an object): nothing is shared with the snapshot.
     static object Copy(object v)
     {
-        if (v == null || v is string || v is Delegate || v.GetType().IsValueType)
+        if (v == null || v is string || v is Delegate || v is Type || v.GetType().IsPrimitive || v.GetType().IsEnum)
         {
             return v;
         }
-        if (v is Array a)
+        object c = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
+        if (c is Array a)
         {
-            Array c = (Array)a.Clone();
-            for (int i = 0; i < c.Length && a.GetType().GetElementType().IsArray; i++)
+            for (int i = 0; i < a.Length; i++)
             {
-                c.SetValue(Copy(c.GetValue(i)), i);
+                a.SetValue(Copy(a.GetValue(i)), i);
             }
             return c;
         }
-        if (v is System.Collections.IList)
+        for (Type t = c.GetType(); t != null; t = t.BaseType)
         {
-            return Activator.CreateInstance(v.GetType(), v);
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                f.SetValue(c, Copy(f.GetValue(c)));
+            }
         }
-        return typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
+        return c;
     }
 
     /// One command line; returns what it did (or printed).

@@ -5,6 +5,9 @@ namespace UnityEngine.EventSystems
     public class UIBehaviour : MonoBehaviour
     {
         public virtual bool IsActive() { return isActiveAndEnabled; }
+        // 和 Unity 一样: 子类(Graphic, Text...)重写时调用 base
+        protected virtual void OnEnable() { }
+        protected virtual void OnDisable() { }
     }
 
     public interface IEventSystemHandler { }

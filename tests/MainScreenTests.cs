@@ -71,6 +71,12 @@ public class MainScreenTests : TestBase
         Assert.False(L.b_freeBox.activeSelf);
         Assert.Equal(1, GameBean.playerProp.Sum());
         Assert.Equal(830, GameBean.playerGolds);
+        // 没看完的视频(回调被清掉)不开箱, 之后用钥匙开箱只扣 5 把
+        L.click_getBaoxiang(true);
+        TRPlatform.cleanFinishWatchVideo();
+        GameBean.playerKeyNum = 5;
+        Run("call LevelControl click_tapContuine", "wait 1", "call LevelControl click_getBaoxiang false", "wait 1");
+        Assert.Equal(0, GameBean.playerKeyNum);
         NoErrors();
     }
 

@@ -45,6 +45,10 @@ public class ShopTests : TestBase
         Assert.Equal((4321, 7, 3, 2, 2), (GameBean.playerGolds, GameBean.playerProp[2], GameBean.endlessStarCollect[1], GameBean.skin_state_p[1], GameBean.skillLv[0]));
         Assert.Equal((1, 4), (GameBean.isAdState, GameBean.signDay));
         NoErrors();
+        // 没有界面监听更新事件时(Lobby)恢复, 也要存盘
+        Run("sdk GooglePlaySaveControl OnSnapshotLoaded " + json.Replace("4321", "1234"));
+        Host.Boot();
+        Assert.Equal(1234, GameBean.playerGolds);
     }
 
     [Fact]

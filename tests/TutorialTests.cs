@@ -11,7 +11,8 @@ public class TutorialTests : TestBase
     static readonly (string line, int step)[] tutorial =
     {
         ("wait 1", 0), ("call GuideControl next", 1), ("tap -4 10.5", 2), ("wait 2", 3), ("tap 0 -4", 4), ("wait 2", 5),
-        ("call GuideControl clickBackToSkill", 6), ("call GuideControl clickBackToSkill", 7), ("call GuideControl clickBackToSkill", 8),
+        ("call GuideControl clickBackToSkill", 6), ("call GuideControl backStep", 5), ("call GuideControl clickBackToSkill", 6),
+        ("call GuideControl clickBackToSkill", 7), ("call GuideControl clickBackToSkill", 8),
         ("wait 1.5", 9), ("call GameHUDControl click_timeBack", 10), ("wait 20", 10),
         // 教程中道具免费: 消掉一种颜色, 剩下的同色球射击消完 -> 胜利 -> 关卡信息
         ("call GameHUDControl click_DestroySameColorBall", 10), ("wait 2", -1), ("tap -4 10.5", -1), ("wait 1", -1), ("tap -4 10.5", -1), ("wait 2", 12),
@@ -39,6 +40,16 @@ public class TutorialTests : TestBase
         NoErrors();
         Host.Boot();
         Assert.Equal("Lobby", SceneManager.GetActiveScene().name);
+    }
+
+    // 发射那一步的对话显示完后, 点击背景进入下一步
+    [Fact]
+    public void ClickOnTheBackgroundAtTheShootStepGoesOn()
+    {
+        Host.Boot();
+        Run("wait 1", "call GuideControl next", "call GuideControl clickBack");
+        Assert.Equal((int)GuideIndex.guide_3, GuideManange.guideIndex);
+        NoErrors();
     }
 
     // 教程做到一半(第一步之后)重启: 不再进教程, 记为完成

@@ -95,7 +95,7 @@ namespace UnityEngine
 
     public class ScriptableObject : Object { }
 
-    // Resources.Load: 文本与 ScriptableObject(JSON) 来自程序旁的 Resources 目录, 预制体来自宿主
+    // Resources.Load: 文本与 ScriptableObject(JSON) 来自程序旁的 Resources 目录, 音频(.ogg)为空白占位, 预制体来自宿主
     public static class Resources
     {
         internal static readonly Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
@@ -107,12 +107,14 @@ namespace UnityEngine
         {
             if (cache.TryGetValue((path, type), out var hit) && hit) return hit;
             Object result = null;
-            string file = new[] { ".txt", ".json", ".bytes" }.Select(e => Path.Combine(root, path + e)).FirstOrDefault(File.Exists);
+            string file = new[] { ".txt", ".json", ".bytes", ".ogg" }.Select(e => Path.Combine(root, path + e)).FirstOrDefault(File.Exists);
             if (type == typeof(GameObject) || (type == typeof(Object) && file == null)) result = EngineHost.LoadPrefab(path);
             else if (file != null && typeof(ScriptableObject).IsAssignableFrom(type))
                 result = (Object)JsonSerializer.Deserialize(File.ReadAllText(file), type, options);
             else if (file != null && type.IsAssignableFrom(typeof(TextAsset)))
                 result = new TextAsset { text = File.ReadAllText(file) };
+            else if (file != null && type == typeof(AudioClip))
+                result = new AudioClip();
             if (result == null) return null;
             result.name = Path.GetFileName(path);
             cache[(path, type)] = result;

@@ -397,6 +397,10 @@ public class GameBean
     public static void addPlayerGems(int value, bool isUpdate = true)
     {
         GameBean.playerGems += value;
+        if (isUpdate)
+        {
+            FuncUpdateHUD();
+        }
         GameBean.savePlayerData();
     }
     public static void saveLoginGameTime()
@@ -624,7 +628,7 @@ public class GameBean
             login3DayCount = 0;
         }
         login3Day = System.DateTime.Now;
-        if (login3DayCount == 2)
+        if (login3DayCount == 2 && dt_1.Subtract(dt_2).Days == 1)
         {
             TRPlatform.AdjustTrackEvent(ADPlatform.Adjust_Login3days_Event, ADPlatform.FireBase_Login3days_Event);
             TRPlatform.AdjustTrackEvent(ADPlatform.Adjust_Login3days_User, ADPlatform.FireBase_Login3days_User);
@@ -889,8 +893,8 @@ public class GameBean
                 levelBeanList[i].isGetKey = bool.Parse(json["lb"][i + ""]["k"].ToString());
             }
 
-            updateHUD();
-            updateText();
+            FuncUpdateHUD();
+            FuncUpdateTEXT();
             saveGameData();
             // 云存档恢复的皮肤、无尽星星、技能、签到、免费宝箱、引导、去广告也要存盘
             saveSkinState();

@@ -303,7 +303,7 @@ public class LevelControl : MonoBehaviour {
             anim_getBoxRes.Play("GetResBox Animation");//获得道具的窗口动画
             GameBean.playerProp[getBoxPropIndex]++;
             GameBean.addPlayerGolds(BoxRewardCoin, true);
-            TRPlatform.FirebaseTrackResEvent(ADPlatform.FireBase_GetGoldChest, "10");////统计Firebase宝箱获取的金币来源 
+            TRPlatform.FirebaseTrackResEvent(ADPlatform.FireBase_GetGoldChest, BoxRewardCoin + "");////统计Firebase宝箱获取的金币来源 
             TRPlatform.FirebaseResSource(BoxRewardCoin, ADPlatform.FireBase_GetGoldChest, "GoldChest");////统计firebase获取的金币来源
             TRPlatform.AdjustTrackEvent(ADPlatform.Adjust_Openchest_Event, ADPlatform.FireBase_Openchest_Event);//Adjust开宝箱事件
             TRPlatform.AdjustTrackEvent(ADPlatform.Adjust_Openchest_User, ADPlatform.FireBase_Openchest_User);//Adyust开箱子用户事件
@@ -357,6 +357,7 @@ public class LevelControl : MonoBehaviour {
                     spine_boxButton.AnimationState.SetAnimation(0, "kekai", true);
                 }
                 t_keyNum.text = GameBean.playerKeyNum + "/5";
+                isVideoOpenBox = false;//钥匙开箱, 不再扣未看完视频的钥匙
                 showBaoxiang();
             } else {
                 if (MusicControl.instance) {

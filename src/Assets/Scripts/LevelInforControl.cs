@@ -133,7 +133,7 @@ public class LevelInforControl : MonoBehaviour {
             MusicControl.instance.playSound(SoundName.ui_click);
         }
         if (FrameworkInit.instance.isUseSdk) {
-            if (TRPlatform.HasVideo(ADPlatform.PAGE_FREE)) {
+            if (TRPlatform.HasVideo(ADPlatform.PAGE_GIFT)) {
                 TRPlatform.cleanFinishWatchVideo();
                 TRPlatform.FinishWatchVideo += getReward;
                 TRPlatform.ShowVideo(ADPlatform.PAGE_GIFT,true);

@@ -98,37 +98,37 @@ public class MarketControl : MonoBehaviour
             {
                 case 0:
                     TRPlatform.FirebaseTrackResEvent(ADPlatform.FireBase_CostGoldItem_1,
-                        iapProp[tempPropID].iapPrice);
+                        totalPrice + "");
                     TRPlatform.FirebaseTrackEvent(ADPlatform.FireBase_PurchaselItem_1);          
                     TRPlatform.FirebaseResSink(totalPrice,ADPlatform.FireBase_CostGoldItem_1, "BuyItem_1");
                     break;
                 case 1:
                     TRPlatform.FirebaseTrackResEvent(ADPlatform.FireBase_CostGoldItem_2,
-                        iapProp[tempPropID].iapPrice);
+                        totalPrice + "");
                     TRPlatform.FirebaseTrackEvent(ADPlatform.FireBase_PurchaselItem_2);             
                     TRPlatform.FirebaseResSink(totalPrice, ADPlatform.FireBase_CostGoldItem_2, "BuyItem_2");
                     break;
                 case 2:
                     TRPlatform.FirebaseTrackResEvent(ADPlatform.FireBase_CostGoldItem_3,
-                        iapProp[tempPropID].iapPrice);
+                        totalPrice + "");
                     TRPlatform.FirebaseTrackEvent(ADPlatform.FireBase_PurchaselItem_3);                
                     TRPlatform.FirebaseResSink(totalPrice, ADPlatform.FireBase_CostGoldItem_3, "BuyItem_3");
                     break;
                 case 3:
                     TRPlatform.FirebaseTrackResEvent(ADPlatform.FireBase_CostGoldItem_4,
-                        iapProp[tempPropID].iapPrice);
+                        totalPrice + "");
                     TRPlatform.FirebaseTrackEvent(ADPlatform.FireBase_PurchaselItem_4);
                     TRPlatform.FirebaseResSink(totalPrice, ADPlatform.FireBase_CostGoldItem_4, "BuyItem_4");
                     break;
                 case 4:
                     TRPlatform.FirebaseTrackResEvent(ADPlatform.FireBase_CostGoldItem_5,
-                        iapProp[tempPropID].iapPrice);
+                        totalPrice + "");
                     TRPlatform.FirebaseTrackEvent(ADPlatform.FireBase_PurchaselItem_5);                    
                     TRPlatform.FirebaseResSink(totalPrice, ADPlatform.FireBase_CostGoldItem_5, "BuyItem_5");
                     break;
                 case 5:
                     TRPlatform.FirebaseTrackResEvent(ADPlatform.FireBase_CostGoldItem_6,
-                        iapProp[tempPropID].iapPrice);
+                        totalPrice + "");
                     TRPlatform.FirebaseTrackEvent(ADPlatform.FireBase_PurchaselItem_6);
                     TRPlatform.FirebaseResSink(totalPrice, ADPlatform.FireBase_CostGoldItem_6, "BuyItem_6");
                     break;

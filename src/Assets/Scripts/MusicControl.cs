@@ -32,9 +32,7 @@ public class MusicControl : MonoBehaviour
     {
         if (!clips.ContainsKey(clipName))
         {
-            AudioClip clip = new AudioClip();
-            clip.name = clipName;
-            clips.Add(clipName, clip);
+            clips.Add(clipName, Resources.Load<AudioClip>("Audio/" + clipName));
         }
         return clips[clipName];
     }

@@ -584,7 +584,7 @@ public class TRPlatform : MonoBehaviour
         if (isPhonePlatform())
         {
             AndroidJavaClass jc = new AndroidJavaClass(JAVA_CLASS);
-            jc.Call("StartCustomNativeAd");
+            jc.CallStatic("StartCustomNativeAd");
         }
     }
 

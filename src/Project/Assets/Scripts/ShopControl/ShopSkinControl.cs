@@ -18,6 +18,11 @@ public class ShopSkinControl : MonoBehaviour
         updateData();
     }
 
+    void OnDestroy()
+    {
+        GameBean.updateHUD -= updateData;
+    }
+
     void updateData(){
         b_buy.SetActive(false);
         b_select.SetActive(false);

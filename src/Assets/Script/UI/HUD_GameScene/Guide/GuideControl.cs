@@ -127,7 +127,7 @@ public class GuideControl : MonoBehaviour
                 (i_finger.transform as RectTransform).anchoredPosition = viewPoint;
                 i_finger.SetActive(true);
 
-                t_talk.text = LanguageMananger.getText("key_guide_1").Replace("\\n", "\n");
+                t_talk.text = str_talk = LanguageMananger.getText("key_guide_1").Replace("\\n", "\n");
                 break;
             case (int)GuideIndex.guide_3:
                 yield return new WaitForSeconds(1);
@@ -308,7 +308,7 @@ public class GuideControl : MonoBehaviour
         if (type != 0)
             return;
         int i = GuideManange.guideIndex;
-        if (i == (int)GuideIndex.guide_7)
+        if (tempTrans)
         {
             resetTagParent();
         }

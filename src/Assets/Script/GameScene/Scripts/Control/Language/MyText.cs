@@ -13,13 +13,15 @@ public class MyText : Text
         updateText();
     }
 
-    void OnEnable()
+    protected override void OnEnable()
     {
+        base.OnEnable();
         GameBean.updateText += updateText;
     }
 
-    void OnDisable()
+    protected override void OnDisable()
     {
+        base.OnDisable();
         GameBean.updateText -= updateText;
     }
 
