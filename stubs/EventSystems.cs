@@ -5,7 +5,7 @@ namespace UnityEngine.EventSystems
     public class UIBehaviour : MonoBehaviour
     {
         public virtual bool IsActive() { return isActiveAndEnabled; }
-        // 和 Unity 一样: 子类(Graphic, Text...)重写时调用 base
+        // 和 Unity 一样的空虚方法: 子类(如 MyText)重写时调用 base
         protected virtual void OnEnable() { }
         protected virtual void OnDisable() { }
     }

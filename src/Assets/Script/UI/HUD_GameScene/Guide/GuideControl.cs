@@ -307,7 +307,6 @@ public class GuideControl : MonoBehaviour
             return;
         if (type != 0)
             return;
-        int i = GuideManange.guideIndex;
         if (tempTrans)
         {
             resetTagParent();
