@@ -1,7 +1,8 @@
 // Stand-in for DOTween (DG.Tweening): DOTween.To, the Transform/Image shortcuts the game calls, target-based
 // DOKill/DOPause/DOPlay and the SetEase/SetDelay/OnComplete chain. Tweens advance once per engine frame
 // (EngineHost.frameTick) by Time.deltaTime, are killed when their target is destroyed or their setter throws (as
-// DOTween's safe mode), and are cleared on EngineHost.onReset. No type named Random here (see GAPS 5).
+// DOTween's safe mode), and are cleared on EngineHost.onReset. No type named Random here: the scripts import
+// DG.Tweening beside UnityEngine, and a second Random would make their Random.Range calls ambiguous.
 using System;
 using System.Collections.Generic;
 using DG.Tweening.Core;

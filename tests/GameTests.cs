@@ -1,4 +1,4 @@
-// The game scene (issue 4): play, win, lose and revive, props, pause, endless run, debug buttons, road; the shot rules.
+// The game scene: play, win, lose and revive, props, pause, endless run, debug buttons, road; the shot rules.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -73,7 +73,7 @@ public class GameTests : TestBase
     }
 
     [Fact]
-    public void J16J17_PlayLevel1ToWin()
+    public void PlayLevel1ToWin()
     {
         // 登关界面买下道具 1: 自动选中, 开局时用掉
         MainScreen();
@@ -109,7 +109,7 @@ public class GameTests : TestBase
     }
 
     [Fact]
-    public void J18_LoseWithOneGoldRevive()
+    public void LoseWithOneGoldRevive()
     {
         MainScreen();
         PlayLevel1();
@@ -138,7 +138,7 @@ public class GameTests : TestBase
     }
 
     [Fact]
-    public void J19_PropsBuySpendAndAct()
+    public void PropsBuySpendAndAct()
     {
         MainScreen();
         PlayLevel1();
@@ -177,7 +177,7 @@ public class GameTests : TestBase
     }
 
     [Fact]
-    public void J20_PauseSwitchesResumeQuit()
+    public void PauseSwitchesResumeQuit()
     {
         MainScreen();
         OpenLevel1();
@@ -204,7 +204,7 @@ public class GameTests : TestBase
     }
 
     [Fact]
-    public void J21_EndlessRunEndsWithReward()
+    public void EndlessRunEndsWithReward()
     {
         BootReturningPlayer();
         Run("call MenuControl click_play", "wait 1", "call LevelControl click_openEndless", "wait 1",
@@ -230,7 +230,7 @@ public class GameTests : TestBase
     }
 
     [Fact]
-    public void J22_DebugNextLevelAndWin()
+    public void DebugNextLevelAndWin()
     {
         MainScreen();
         PlayLevel1();
@@ -245,7 +245,7 @@ public class GameTests : TestBase
     }
 
     [Fact]
-    public void J30_RoadMeshAndShadow()
+    public void RoadMeshAndShadow()
     {
         MainScreen();
         PlayLevel1();

@@ -1,4 +1,4 @@
-// J5 saves (restart, new day), J6 localisation.
+// Saves (restart, new day), localisation.
 using System;
 using System.IO;
 using System.Linq;
@@ -67,9 +67,9 @@ public class SaveTests : TestBase
         string yesterday = DateTime.Now.AddDays(-1).Ticks + "";
         KillAndEditSave(("time_ad", yesterday), ("signTime", yesterday));
         Host.Boot();
-        Assert.Equal("0,0,5," + GameBean.endlessGetEnterTicketMax + ",0,0", daily());
+        Assert.Equal("0,0," + GameBean.endlessEnterTicketMax + "," + GameBean.endlessGetEnterTicketMax + ",0,0", daily());
         Host.Boot(); // 新一天的门票已存盘
-        Assert.Equal((5, GameBean.endlessGetEnterTicketMax), (GameBean.endlessEnterTicket, GameBean.endlessGetEnterTicket));
+        Assert.Equal((GameBean.endlessEnterTicketMax, GameBean.endlessGetEnterTicketMax), (GameBean.endlessEnterTicket, GameBean.endlessGetEnterTicket));
         Run("call MenuControl click_play");
         Assert.Equal("5/5", Text("t_endlessTicket"));
         Host.Find("b_sign"); // the sign-in button is back

@@ -1,4 +1,4 @@
-// J7 cloud save, J8 reminders, J23-J24 endless select and free tickets, J25-J26 shop and paid packs, J27 skins, J28 skills.
+// Cloud save, reminders, endless select and free tickets, shop and paid packs, skins, skills.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// J1 start, J2 loading screen, J3 menu, J4 back key.
+// Start, loading screen, menu, back key.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

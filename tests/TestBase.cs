@@ -17,7 +17,7 @@ public abstract class TestBase : IDisposable
         PhoneSdk.channel = channel;
     }
 
-    // 新玩家: 教程已完成时直接进入 Lobby
+    // 老玩家: 教程已完成, 直接进入 Lobby
     protected void BootReturningPlayer()
     {
         File.WriteAllText(savePath, "{\"guideIndex\":{\"i\":100}}");

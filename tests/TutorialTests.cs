@@ -1,4 +1,4 @@
-// J29 the tutorial, played through the host by a new player.
+// The tutorial, played through the host by a new player.
 using System.IO;
 using System.Linq;
 using UnityEngine;
