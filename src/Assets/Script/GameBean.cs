@@ -266,13 +266,13 @@ public class GameBean
         {
             skin_state_d[i] = PlayerPrefs.GetInt("skin_state_d" + i, 0);
         }
-        if (skin_state_p[0] == 0)
+        if (skin_state_p[0] == (int)SkinState.notPurchased)
         {
-            skin_state_p[0] = 2;
+            skin_state_p[0] = (int)SkinState.selected;
         }
-        if (skin_state_d[0] == 0)
+        if (skin_state_d[0] == (int)SkinState.notPurchased)
         {
-            skin_state_d[0] = 2;
+            skin_state_d[0] = (int)SkinState.selected;
         }
     }
     /// <summary>

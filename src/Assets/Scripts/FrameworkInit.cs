@@ -80,7 +80,7 @@ public class FrameworkInit : MonoBehaviour
         }
         if (isEndlessChannel)
         {
-            GameBean.selectGameMode = 1;
+            GameBean.selectGameMode = GameMode.Endless;
             GameBean.currentLevelID = 0;
             GuideManange.guideIndex = 100;
             GuideManange.saveGuideData();
@@ -88,7 +88,7 @@ public class FrameworkInit : MonoBehaviour
         }
         else
         {
-            if (GuideManange.guideIndex == 0)
+            if (GuideManange.guideIndex == (int)GuideIndex.guide_1)
             {
                 GameBean.currentLevelID = -1;
                 LoadScene.loadSceneLoadingHUD("Level 0");

@@ -111,7 +111,7 @@ public class LevelInforControl : MonoBehaviour {
         }
         i_maskEvent.SetActive(true);
         /*新手引导 指向开始游戏按钮后点击*/
-        if (GuideManange.guideIndex == 16) {
+        if (GuideManange.guideIndex == (int)GuideIndex.guide_17) {
             GuideManange.nextStep();
         }
         /*新手引导*/
@@ -122,7 +122,7 @@ public class LevelInforControl : MonoBehaviour {
         if (MusicControl.instance) {
             MusicControl.instance.playSound(SoundName.ui_click);
         }
-        GameBean.selectGameMode = 0;
+        GameBean.selectGameMode = GameMode.Level;
 
         LoadScene.loadSceneLoadingHUD(SceneName.Game.ToString(), null);
     }

@@ -80,7 +80,7 @@ public class LevelSelectItemControl : MonoBehaviour
                 MusicControl.instance.stopMusic();
             if (MusicControl.instance)
                 MusicControl.instance.playSound(SoundName.ui_click);
-            GameBean.selectGameMode = 0;
+            GameBean.selectGameMode = GameMode.Level;
             LoadScene.loadSceneLoadingHUD(SceneName.Game.ToString());
             try
             {

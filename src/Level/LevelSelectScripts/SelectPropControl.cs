@@ -42,12 +42,12 @@ public class SelectPropControl : MonoBehaviour
     {
         if (GuideManange.isDoGuide)
         {
-            if (GuideManange.guideIndex == 12 || GuideManange.guideIndex == 13 || GuideManange.guideIndex == 14)
+            if (GuideManange.guideIndex == (int)GuideIndex.guide_13 || GuideManange.guideIndex == (int)GuideIndex.guide_14 || GuideManange.guideIndex == (int)GuideIndex.guide_15)
             {
                 GuideManange.nextStep();
                 return;
             }
-            else if (GuideManange.guideIndex == 15)
+            else if (GuideManange.guideIndex == (int)GuideIndex.guide_16)
             {
                 GuideManange.nextStep();
 

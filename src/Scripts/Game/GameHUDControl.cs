@@ -232,7 +232,7 @@ public class GameHUDControl : MonoBehaviour
         print("_currentLevelID="+ _currentLevelID);
 
         levelData = currentBonuseCenter.currentCop._levelData;
-        if (GameBean.selectGameMode == 0)
+        if (GameBean.selectGameMode == GameMode.Level)
         {
             if (GameBean.levelBeanList != null && _currentLevelID >= 0)
             {
@@ -247,7 +247,7 @@ public class GameHUDControl : MonoBehaviour
                 PlayerPrefs.SetInt("enterLevel" + (_currentLevelID + 1), 1);
             }
         }
-        else if (GameBean.selectGameMode == 1)
+        else if (GameBean.selectGameMode == GameMode.Endless)
         {
             TRPlatform.FirebaseTrackEvent(ADPlatform.FireBase_EnterEndlessLevel_N + (_currentLevelID + 1));
             if (PlayerPrefs.GetInt("enterEndlessLevel" + (_currentLevelID + 1), 0) == 0)
@@ -282,7 +282,7 @@ public class GameHUDControl : MonoBehaviour
         (i_stars[0].transform.parent as RectTransform).anchoredPosition = new Vector2(i_progress.rectTransform.sizeDelta.x * star1Per, -13.7f);
         (i_stars[1].transform.parent as RectTransform).anchoredPosition = new Vector2(i_progress.rectTransform.sizeDelta.x * star2Per, -13.7f);
 
-        if (GameBean.selectGameMode == 1)
+        if (GameBean.selectGameMode == GameMode.Endless)
         {
             i_stars[3].transform.parent.gameObject.SetActive(true);
             i_stars[4].transform.parent.gameObject.SetActive(true);
@@ -305,7 +305,7 @@ public class GameHUDControl : MonoBehaviour
         if (GameBean.skin_state_d != null) {
             for (int i = 0; i < GameBean.skin_state_d.Length; i++)
             {
-                if (GameBean.skin_state_d[i] == 2)
+                if (GameBean.skin_state_d[i] == (int)SkinState.selected)
                 {
                     skinID = i;
                     break;
@@ -315,7 +315,7 @@ public class GameHUDControl : MonoBehaviour
         if (GameBean.skin_state_p != null) {
             for (int i = 0; i < GameBean.skin_state_p.Length; i++)
             {
-                if (GameBean.skin_state_p[i] == 2)
+                if (GameBean.skin_state_p[i] == (int)SkinState.selected)
                 {
                     player_off = i;
                     break;
@@ -391,7 +391,7 @@ public class GameHUDControl : MonoBehaviour
     {
         i_progress.DOKill();
 
-        if (GameBean.selectGameMode == 0)
+        if (GameBean.selectGameMode == GameMode.Level)
         {
             i_progress.DOFillAmount((float)scores / levelData.star3, 0.3f);
             if (!i_stars[0].gameObject.activeSelf && scores >= levelData.star1)
@@ -410,7 +410,7 @@ public class GameHUDControl : MonoBehaviour
                 currLevelStar = 3;
             }
         }
-        else if (GameBean.selectGameMode == 1)
+        else if (GameBean.selectGameMode == GameMode.Endless)
         {
             i_progress.DOFillAmount((float)scores / winEndlessScores_5, 0.3f);
 
@@ -457,7 +457,7 @@ public class GameHUDControl : MonoBehaviour
             .SetEase(Ease.OutExpo)
             .OnComplete(() =>
             {
-                if (GameBean.selectGameMode == 1 && FrameworkInit.isEndlessChannel)
+                if (GameBean.selectGameMode == GameMode.Endless && FrameworkInit.isEndlessChannel)
                 {
                     TRPlatform.SendGamingInfoWeek(0, t_scores.text);
                 }
@@ -527,7 +527,7 @@ public class GameHUDControl : MonoBehaviour
     {
         if (currentBonuseCenter.currentCop.Player_off == -1) return;
         //新手指引屏蔽道具按钮
-        if (GuideManange.guideIndex < 8)
+        if (GuideManange.guideIndex < (int)GuideIndex.guide_9)
             return;
 
         if (isPlayAnimation) return;
@@ -543,7 +543,7 @@ public class GameHUDControl : MonoBehaviour
             isPlayAnimation = true;
             spine_propEffTimeBack.gameObject.SetActive(true);
             spine_propEffTimeBack.AnimationState.SetAnimation(0, "UI_daoju_daotui", false);
-            if (GuideManange.guideIndex == 9)
+            if (GuideManange.guideIndex == (int)GuideIndex.guide_10)
                 GuideManange.nextStep();
             return;
         }
@@ -577,7 +577,7 @@ public class GameHUDControl : MonoBehaviour
     {
         if (currentBonuseCenter.currentCop.Player_off == -1) return;
         //新手指引屏蔽道具按钮
-        if (GuideManange.guideIndex < 8)
+        if (GuideManange.guideIndex < (int)GuideIndex.guide_9)
             return;
 
         if (isPlayAnimation) return;
@@ -595,7 +595,7 @@ public class GameHUDControl : MonoBehaviour
             isPlayAnimation = true;
             spine_propEffBomb.gameObject.SetActive(true);
             spine_propEffBomb.AnimationState.SetAnimation(0, "UI_daoju_fanwei", false);
-            if (GuideManange.guideIndex == 9)
+            if (GuideManange.guideIndex == (int)GuideIndex.guide_10)
                 GuideManange.nextStep();
             return;
         }
@@ -631,7 +631,7 @@ public class GameHUDControl : MonoBehaviour
     {
         if (currentBonuseCenter.currentCop.Player_off == -1) return;
         //新手指引屏蔽道具按钮
-        if (GuideManange.guideIndex < 8)
+        if (GuideManange.guideIndex < (int)GuideIndex.guide_9)
             return;
 
         if (isPlayAnimation) return;
@@ -646,7 +646,7 @@ public class GameHUDControl : MonoBehaviour
             isPlayAnimation = true;
             spine_propEffDestroySameColorBall.gameObject.SetActive(true);
             spine_propEffDestroySameColorBall.AnimationState.SetAnimation(0, "UI_daoju_qusan", false);
-            if (GuideManange.guideIndex == 9)
+            if (GuideManange.guideIndex == (int)GuideIndex.guide_10)
                 GuideManange.nextStep();
             return;
         }
@@ -729,7 +729,7 @@ public class GameHUDControl : MonoBehaviour
         {
             GameBean.currentLevelID = 0;
             LoadScene.loadSceneAdd(SceneName.LevelInfor.ToString());
-            if (GuideManange.guideIndex == 10)
+            if (GuideManange.guideIndex == (int)GuideIndex.guide_11)
                 GuideManange.nextStep();
 
             return;
@@ -1030,7 +1030,7 @@ public class GameHUDControl : MonoBehaviour
                 {
                     tempNextID = GameData.instance.levelData.Count;
                 }
-                GameBean.selectGameMode = 0;
+                GameBean.selectGameMode = GameMode.Level;
                 LoadScene.loadSceneLoadingHUD(SceneName.Game.ToString());
             }
             else
@@ -1051,7 +1051,7 @@ public class GameHUDControl : MonoBehaviour
 
         if (gameMode == 3)
         {
-            GameBean.selectGameMode = 0;
+            GameBean.selectGameMode = GameMode.Level;
             LoadScene.loadSceneLoadingHUD(SceneName.Game.ToString());
         }
         else
@@ -1190,7 +1190,7 @@ public class GameHUDControl : MonoBehaviour
     public void showReborn()
     {
         if (p_moveBack.activeSelf) return;
-        if (GameBean.selectGameMode == 1)
+        if (GameBean.selectGameMode == GameMode.Endless)
         {
             click_cancelMoveBack();
             return;
@@ -1331,12 +1331,12 @@ public class GameHUDControl : MonoBehaviour
 
     public void debug_toWin()
     {
-        if (GameBean.selectGameMode == 0)
+        if (GameBean.selectGameMode == GameMode.Level)
         {
             currLevelStar = 3;
             showWin();
         }
-        else if(GameBean.selectGameMode == 1)
+        else if(GameBean.selectGameMode == GameMode.Endless)
         {
             currLevelStar = 5;
             showWinEndless();
