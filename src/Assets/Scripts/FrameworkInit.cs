@@ -27,7 +27,7 @@ public class FrameworkInit : MonoBehaviour
     [Header("是否开启录屏模式:")]
     public bool isVideoShowMode = false;
     public static string gameVersion = "1.1.168";
-    public const int needCountUnlock = 60;
+    public const int targetFrameRate = 60;
     public static List<CloseFunc> closeList = new List<CloseFunc>();
     public static bool isEndlessChannel = false;
     public static DateTime nowTime = new DateTime();
@@ -50,7 +50,7 @@ public class FrameworkInit : MonoBehaviour
     }
     void Start()
     {
-        Application.targetFrameRate = needCountUnlock;
+        Application.targetFrameRate = targetFrameRate;
         GL.Clear(false, true, Color.black);
         init();
     }
@@ -125,9 +125,9 @@ public class FrameworkInit : MonoBehaviour
     {
         isDebug = bool.Parse(_debug);
     }
-    public void OnOpenLevel(string _debug)
+    public void OnOpenLevel(string _isOpen)
     {
-        isOpenAllLevel = bool.Parse(_debug);
+        isOpenAllLevel = bool.Parse(_isOpen);
         GameBean.openAllLevel();
     }
     public void OnGetVersion(string version)

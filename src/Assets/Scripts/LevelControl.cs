@@ -279,11 +279,11 @@ public class LevelControl : MonoBehaviour {
             b_freeBox.SetActive(GameBean.playerKeyNum % 5 == 4 && TRPlatform.isShowVideoEnter() && TRPlatform.HasVideo(ADPlatform.PAGE_CHEST));
             GameBean.saveFreeBoxData();
         }
-        int randomAds = UnityEngine.Random.Range(0, 100);//随机一个概率
+        int randomOdds = UnityEngine.Random.Range(0, 100);//随机一个概率
         int tempCount = 0;
         for (int i = 0; i < boxRewardObbs.Length; i++) {
             tempCount += boxRewardObbs[i];
-            if (randomAds < tempCount) {
+            if (randomOdds < tempCount) {
                 getBoxPropIndex = i;
                 break;
             }

@@ -203,10 +203,10 @@ public class MarketControl : MonoBehaviour
         p_shop.SetActive(false);
     }
 
-    void showPurchaseSwitch(int isOn)
+    void showPurchaseSwitch(int tab)
     {
         if (MusicControl.instance) MusicControl.instance.playSound(SoundName.ui_click);
-        switch (isOn)
+        switch (tab)
         {
             case 0:
                 p_purchase.SetActive(TRPlatform.getSwichState("pay_estimate"));

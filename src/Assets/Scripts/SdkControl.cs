@@ -123,13 +123,13 @@ public class SdkControl : MonoBehaviour
             case "iap_golds_2":
             case "iap_golds_3":
                 GameBean.totalPrice += float.Parse(iapData.iapPrice);
-                int add2 = iapData.value + iapData.rewardValue;
-                GameBean.addPlayerGolds(add2, false);
+                int golds = iapData.value + iapData.rewardValue;
+                GameBean.addPlayerGolds(golds, false);
                 int[][] getResOrder = new int[1][];
-                getResOrder[0] = new int[2] {6, add2};
+                getResOrder[0] = new int[2] {6, golds};
                 TipsControl.instance.showGetRes(getResOrder);
-                TRPlatform.FirebaseTrackResEvent(ADPlatform.FireBase_GetGoldIAP, add2 + "");
-                TRPlatform.FirebaseResSource(add2, ADPlatform.FireBase_GetGoldIAP, iapData.name);
+                TRPlatform.FirebaseTrackResEvent(ADPlatform.FireBase_GetGoldIAP, golds + "");
+                TRPlatform.FirebaseResSource(golds, ADPlatform.FireBase_GetGoldIAP, iapData.name);
                 break;
             case "iap_libao_1":
                 GameBean.totalPrice += float.Parse(iapData.iapPrice);
@@ -180,13 +180,13 @@ public class SdkControl : MonoBehaviour
             case "iap_pig_2":
             case "iap_pig_3":
                 GameBean.totalPrice += float.Parse(iapData.iapPrice);
-                int add1 = iapData.value + iapData.rewardValue;
-                GameBean.addPlayerGolds(add1, false);
-                int[][] getResOrder1 = new int[1][];
-                getResOrder1[0] = new int[2] {6, add1};
-                TipsControl.instance.showGetRes(getResOrder1);
-                TRPlatform.FirebaseTrackResEvent(ADPlatform.FireBase_GetGoldIAP, add1 + "");
-                TRPlatform.FirebaseResSource(add1, ADPlatform.FireBase_GetGoldIAP, iapData.name);
+                int pigGolds = iapData.value + iapData.rewardValue;
+                GameBean.addPlayerGolds(pigGolds, false);
+                getResOrder = new int[1][];
+                getResOrder[0] = new int[2] {6, pigGolds};
+                TipsControl.instance.showGetRes(getResOrder);
+                TRPlatform.FirebaseTrackResEvent(ADPlatform.FireBase_GetGoldIAP, pigGolds + "");
+                TRPlatform.FirebaseResSource(pigGolds, ADPlatform.FireBase_GetGoldIAP, iapData.name);
                 break;
         }
         

@@ -300,7 +300,7 @@ public class GameHUDControl : MonoBehaviour
 
         setScores(0);
 
-        int player_off = 0;
+        int playerSkinID = 0;
         int skinID = 0;
         if (GameBean.skin_state_d != null) {
             for (int i = 0; i < GameBean.skin_state_d.Length; i++)
@@ -317,7 +317,7 @@ public class GameHUDControl : MonoBehaviour
             {
                 if (GameBean.skin_state_p[i] == (int)SkinState.selected)
                 {
-                    player_off = i;
+                    playerSkinID = i;
                     break;
                 }
             }
@@ -334,7 +334,7 @@ public class GameHUDControl : MonoBehaviour
         {
             player.GetChild(i).gameObject.SetActive(false);
         }
-        player.GetChild(player_off).gameObject.SetActive(true);
+        player.GetChild(playerSkinID).gameObject.SetActive(true);
       
 
         spine_propEffTimeBack.gameObject.SetActive(true);

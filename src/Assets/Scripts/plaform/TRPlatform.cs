@@ -800,10 +800,9 @@ public class TRPlatform : MonoBehaviour
 
         Dictionary<string, string> data = new Dictionary<string, string>();
 
-        string key = levelName;
-        data.Add("level_star", key + "_star_" + star + "_complete_" + complete);
-        data.Add("level_man", key + "_man_" + lastMan);
-        data.Add("level_completetimes", key + "_complete_" + complete);
+        data.Add("level_star", levelName + "_star_" + star + "_complete_" + complete);
+        data.Add("level_man", levelName + "_man_" + lastMan);
+        data.Add("level_completetimes", levelName + "_complete_" + complete);
         TRPlatform.StatisticsCustomEvent("level_success", data, 0);
     }
 
@@ -835,9 +834,8 @@ public class TRPlatform : MonoBehaviour
         }
         Dictionary<string, string> data = new Dictionary<string, string>();
 
-        string key = levelName;
-        data.Add("level_man", key + "_man_" + lastMan);
-        data.Add("level_complete_" + comPer, key + "_complete_" + percent);
+        data.Add("level_man", levelName + "_man_" + lastMan);
+        data.Add("level_complete_" + comPer, levelName + "_complete_" + percent);
 
         TRPlatform.StatisticsCustomEvent("level_fail", data, 0);
     }

@@ -21,7 +21,7 @@ public class LanguageMananger
     public LanguageMananger()
     {
         m_instance = this;
-        GameData gameData = new GameData();
+        new GameData();
         loadData();
     }
 
