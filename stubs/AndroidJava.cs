@@ -26,7 +26,7 @@ namespace UnityEngine
         T Invoke<T>(string methodName, object[] args)
         {
             if (map == null) return PhoneSdk.Answer<T>(className, methodName, args);
-            object result = null;
+            object result;
             switch (methodName)
             {
                 case "put": map.TryGetValue(args[0], out result); map[args[0]] = args[1]; break;
